@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UseAssetBundleObjectOnImage : UseAssetBundleObject
+{
+	public Image m_Image;
+
+	protected override void OnEnable ()
+	{
+		base.OnEnable ();
+		if(m_Image == null)
+		{
+			m_Image = GetComponent<Image>();
+		}
+	}
+
+	protected override System.Type GetAssetBundleObjectType()
+	{
+		return typeof(Sprite);
+	}
+
+	protected override void OnUseAssetBundle()
+	{
+		base.OnUseAssetBundle ();
+		if(m_Image)
+		{
+			// Assigns null when the asset is missing or not a Sprite, clearing the image.
+			m_Image.sprite = _assetBundleObject as Sprite;
+		}
+	}
+}
