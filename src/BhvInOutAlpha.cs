@@ -10,6 +10,9 @@ using Spine.Unity;
 /// </summary>
 public class BhvInOutAlpha : BhvInOutValue {
 
+    /// <summary>idBhv that marks the alpha fades among an object's BhvInOutValue components.</summary>
+    public const int ID = 2;
+
     private MaterialPropertyBlock _propertiesBlockColor;
 
     //for mesh

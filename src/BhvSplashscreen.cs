@@ -311,8 +311,8 @@ public class BhvSplashscreen : BhvFSM
 		{
 			case E_FSM_EVENT.FSM_ENTER:
 				// Uses the fade transition for the first scene load.
-				AppController.appController.managerScene.SetTransitionType(E_SceneTransitionType.FADE);
-				AppController.appController.LaunchLoading();
+				AppController.appController.managerScene.SetTransitionType((int)ManagerScene.E_TRANSITION_TYPE.FADE_TO_BLACK);
+				AppController.appController.LaunchLoading(-1, ManagerScene.SCENE_TAG_MENU, false, true);
 				break;
 			case E_FSM_EVENT.FSM_UPDATE:
 				break;

@@ -9,6 +9,24 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class ManagerScene : Manager
 {
+	public const int SCENE_TAG_UNDEFINED = (int)ManagerScene.E_SCENE_TYPE.INVALID;
+	public const int SCENE_TAG_MENU = (int)ManagerScene.E_SCENE_TYPE.MenuMain;
+	public const int SCENE_TAG_INTRO = (int)ManagerSceneEduc04.E_SCENE_TYPE_EDUC04.Intro;
+	public const int SCENE_TAG_MENU_DISCOVER = (int)ManagerSceneEduc04.E_SCENE_TYPE_EDUC04.Discover;
+	public const int SCENE_TAG_MENU_PLAY = (int)ManagerSceneEduc04.E_SCENE_TYPE_EDUC04.Play;
+	public const int SCENE_TAG_MENU_DEFI = (int)ManagerSceneEduc04.E_SCENE_TYPE_EDUC04.Defi;
+	public const int SCENE_TAG_MENU_REWARD = (int)ManagerSceneEduc04.E_SCENE_TYPE_EDUC04.Reward;
+	public const int SCENE_TAG_MENU_LEARN_10_1X = (int)ManagerSceneEduc04.E_SCENE_TYPE_EDUC04.Learn1x;
+	public const int SCENE_TAG_MENU_LEARN_10_2X = (int)ManagerSceneEduc04.E_SCENE_TYPE_EDUC04.Learn2x;
+	public const int SCENE_TAG_MENU_LEARN_10_3X = (int)ManagerSceneEduc04.E_SCENE_TYPE_EDUC04.Learn3x;
+	public const int SCENE_TAG_MENU_LEARN_10_4X = (int)ManagerSceneEduc04.E_SCENE_TYPE_EDUC04.Learn4x;
+	public const int SCENE_TAG_MENU_LEARN_10_5X = (int)ManagerSceneEduc04.E_SCENE_TYPE_EDUC04.Learn5x;
+	public const int SCENE_TAG_MENU_LEARN_10_6X = (int)ManagerSceneEduc04.E_SCENE_TYPE_EDUC04.Learn6x;
+	public const int SCENE_TAG_MENU_LEARN_10_7X = (int)ManagerSceneEduc04.E_SCENE_TYPE_EDUC04.Learn7x;
+	public const int SCENE_TAG_MENU_LEARN_10_8X = (int)ManagerSceneEduc04.E_SCENE_TYPE_EDUC04.Learn8x;
+	public const int SCENE_TAG_MENU_LEARN_10_9X = (int)ManagerSceneEduc04.E_SCENE_TYPE_EDUC04.Learn9x;
+	public const int SCENE_TAG_MENU_LEARN_10_10X = (int)ManagerSceneEduc04.E_SCENE_TYPE_EDUC04.Learn10x;
+
 	public BhvTransitionScene[] m_ArrayTransitionScene;
 
 	public SceneType beginSceneType;
@@ -424,8 +442,8 @@ public class ManagerScene : Manager
 			{
 				SceneManager.UnloadSceneAsync(this._transitionScene);
 			}
-			// AudioFadeUp is looked up by name on this object.
-			base.Invoke("AudioFadeUp", 0.1f);
+			// AudioFadeUp is looked up by name on the app controller.
+			AppController.appController.Invoke("AudioFadeUp", 0.1f);
 			if (this._curTransitionScene != null)
 			{
 				this._curTransitionScene.gameObject.SetActive(true);

@@ -96,7 +96,7 @@ public class MenuDiscoverChooseButton : MonoBehaviour {
         for (int i = 0; i < arrayFiole.Length; ++i)
         {
             // Button ids start at 1, so index i maps to digit i+1.
-            switch (AppControllerEduc04.appControllerEduc04.managerMetagameEduc04.GetButtonLockedStatus(ManagerMetaGameEduc04.E_BUTTON_TYPE.MENU_DISCOVER_CHIFFRE, i + 1))
+            switch (AppControllerEduc04.appControllerEduc04.managerMetagameEduc04.GetButtonLockedStatus(ManagerMetaGameEduc04.E_BUTTON_TYPE.MENU_DISCOVER_CHIFFRE, i + 1, -1))
             {
                 case ManagerMetaGameEduc04.E_BUTTON_STATUS.LOCKED:
                     arrayPersonnage[i].SetActive(false);
@@ -151,7 +151,7 @@ public class MenuDiscoverChooseButton : MonoBehaviour {
                     }
 
                     // Clears the just-unlocked flag so the animation plays only once.
-                    AppControllerEduc04.appControllerEduc04.managerMetagameEduc04.SetButtonJustUnlockedDesc(false, ManagerMetaGameEduc04.E_BUTTON_TYPE.MENU_DISCOVER_CHIFFRE, i + 1);
+                    AppControllerEduc04.appControllerEduc04.managerMetagameEduc04.SetButtonJustUnlockedDesc(false, ManagerMetaGameEduc04.E_BUTTON_TYPE.MENU_DISCOVER_CHIFFRE, i + 1, -1);
 
                     // The effects array may be shorter than the fiole array or have empty slots.
                     if (i < arrayFxUnlock.Length && arrayFxUnlock[i])

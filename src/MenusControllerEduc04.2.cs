@@ -140,7 +140,7 @@ public class SubMenuControllerReward : SubMenuController
         // This only applies when arriving straight from a Reward scene with no previous sub menu.
         // Scene ids start at 1, so id 1 maps to button 0.
         if (MenusController.menuController.prevSubMenu == null
-            && AppController.appController.managerScene.m_prevSceneType == e_sceneType.Reward
+            && AppController.appController.managerScene.m_prevSceneType == ManagerScene.SCENE_TAG_MENU_REWARD
             && AppController.appController.managerScene.m_prevSceneId > 0)
         {
             _beginButtonScroll = AppController.appController.managerScene.m_prevSceneId - 1;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Ska;
 using SmartLocalization;
 using UnityEngine.UI;
 
