@@ -71,6 +71,7 @@ namespace UnityEngine
 		internal Component CreateRaw(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
+			Serialization.FillDefaults(c);
 			c.m_GameObject = this;
 			m_Components.Add(c);
 			return c;
@@ -213,6 +214,20 @@ namespace UnityEngine
 			for (Type t = src.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (IsSerialized(f)) f.SetValue(dst, Copy(f.GetValue(src), map));
+		}
+
+		/// <summary>As the serializer does for an object of a scene: serialized arrays, lists and [Serializable] class fields are never null.</summary>
+		internal static void FillDefaults(object o)
+		{
+			for (Type t = o.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!IsSerialized(f) || f.GetValue(o) != null) continue;
+					Type ft = f.FieldType;
+					if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (!ft.IsValueType && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+						f.SetValue(o, Activator.CreateInstance(ft, true));
+				}
 		}
 
 		internal static bool IsSerialized(FieldInfo f)
