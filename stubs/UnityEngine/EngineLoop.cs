@@ -257,7 +257,7 @@ namespace UnityEngine
 			if (obj.m_Destroyed) return;
 			if (obj is GameObject go)
 			{
-				if (go.activeInHierarchy) go.Propagate(false);
+				if (go.activeInHierarchy) DisableTree(go);
 				DestroyTree(go);
 				go.transform.SetParentSilently(null);
 			}
@@ -271,6 +271,12 @@ namespace UnityEngine
 				c.m_GameObject.m_Components.Remove(c);
 			}
 			else obj.m_Destroyed = true;
+		}
+
+		static void DisableTree(GameObject go)
+		{
+			foreach (Component c in go.m_Components.ToArray()) if (!c.m_Destroyed) c.BecameInactive();
+			foreach (Transform child in go.transform.Children()) if (child.gameObject.activeSelf) DisableTree(child.gameObject);
 		}
 
 		static void DestroyTree(GameObject go)
