@@ -42,6 +42,7 @@ namespace UnityEngine
 			Time.timeScale = 1f; Time.time = 0f; Time.unscaledTime = 0f; Time.realtimeSinceStartup = 0f; Time.frameCount = 0;
 			Time.deltaTime = 0f; Time.unscaledDeltaTime = 0f; Time.fixedTime = 0f; s_FixedAccumulator = 0f; s_LevelLoadTime = 0f;
 			Application.ResetRequests();
+			Input.Reset();
 			SceneManager.Reset(firstSceneName);
 		}
 

@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.Resources and TextAsset: called members only. Resources.Load reads
 // the folder Resources/ that ships with the game (copied next to the binaries). The path has no
 // extension; the file found becomes: .txt/.bytes/.xml/.resx a TextAsset, .png a Texture2D (or a
-// Sprite when one is asked for) of the image's size with blank pixels, .wav/.ogg/.mp3 an AudioClip;
+// Sprite when one is asked for) of the image's size with blank pixels, .wav an AudioClip of its length;
 // other files load as nothing.
 using System;
 using System.IO;
@@ -85,8 +85,6 @@ namespace UnityEngine
 					asset = wanted == typeof(Sprite) ? (Object)ReadSprite(name, bytes) : ReadTexture(name, bytes);
 					break;
 				case ".wav":
-				case ".ogg":
-				case ".mp3":
 					asset = ReadAudioClip(name, bytes);
 					break;
 			}
@@ -115,11 +113,27 @@ namespace UnityEngine
 			return sprite;
 		}
 
-		internal static AudioClip ReadAudioClip(string name, byte[] bytes)
+		/// <summary>A clip of the WAV's length (read from its header), without samples.</summary>
+		internal static AudioClip ReadAudioClip(string name, byte[] wav)
 		{
-			AudioClip clip = new AudioClip();
-			clip.name = name;
-			return clip;
+			int channels = 1, frequency = 44100, bytesPerFrame = 2, dataSize = 0;
+			for (int at = 12; at + 8 <= wav.Length; )
+			{
+				string chunk = Encoding.ASCII.GetString(wav, at, 4);
+				int size = BitConverter.ToInt32(wav, at + 4);
+				if (size < 0)
+					break;
+				if (chunk == "fmt " && at + 24 <= wav.Length)
+				{
+					channels = BitConverter.ToInt16(wav, at + 10);
+					frequency = BitConverter.ToInt32(wav, at + 12);
+					bytesPerFrame = Math.Max(1, (int)BitConverter.ToInt16(wav, at + 20));
+				}
+				else if (chunk == "data")
+					dataSize = size;
+				at += 8 + size + (size & 1);
+			}
+			return AudioClip.Create(name, dataSize / bytesPerFrame, channels, frequency, false);
 		}
 	}
 }
