@@ -32,6 +32,9 @@ namespace UnityEngine
 		/// <summary>Drops every object, coroutine and timer, and starts again with one empty scene of that name.</summary>
 		public static void Reset(string firstSceneName = "Boot")
 		{
+			// As at quit: every live object is disabled and destroyed, so statics that OnDisable clears are cleared.
+			foreach (GameObject go in s_Objects.ToArray())
+				if (!go.m_Destroyed && go.transform.parent == null) DestroyNow(go);
 			foreach (GameObject go in s_Objects)
 			{
 				go.m_Destroyed = true;

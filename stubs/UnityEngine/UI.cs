@@ -44,7 +44,10 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
-        public string text = string.Empty;
+        [SerializeField] string m_Text = string.Empty;
+
+        /// <summary>Null is kept as an empty text.</summary>
+        public string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
     }
 
     public class Image : MaskableGraphic
