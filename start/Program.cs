@@ -23,9 +23,12 @@ public static class Program
 		return reached ? 0 : 1;
 	}
 
+	/// <summary>The menu scene is active and the fade into it is over.</summary>
 	public static bool IsInMenu()
 	{
-		return SceneManager.GetActiveScene().name == "MenuMain" && !AppController.appController.managerScene.IsLoading();
+		ManagerScene managerScene = AppController.appController.managerScene;
+		return SceneManager.GetActiveScene().name == "MenuMain" && !managerScene.IsLoading()
+			&& Array.TrueForAll(managerScene.m_ArrayTransitionScene, t => !t.gameObject.activeInHierarchy || t.IsInScene());
 	}
 
 	/// <summary>The boot scene: a fresh engine, the app object, then the splash.</summary>
