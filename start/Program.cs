@@ -83,6 +83,8 @@ public static class Program
 			for (int id = 0; id < 3; id++) metaGame.arrayRewardDesc[table].arrayRewardDesc[id] = new ManagerMetaGameEduc04.RewardDesc { price = 10 * (id + 1) };
 		}
 
+		// The lite edition: the full version is bought in the game, behind the parental gate.
+		iap.liteVersion = true;
 		var fullVersion = new ManagerIAP.IAPProduct { id = FullVersionProductId, type = ProductType.NonConsumable, onPurchase = new UnityEngine.Events.UnityEvent() };
 		fullVersion.onPurchase.AddListener(iap.PurchaseFullVersionSucceed);
 		iap.listIAPProduct = new List<ManagerIAP.IAPProduct> { fullVersion };

@@ -25,6 +25,13 @@ public abstract class GameTest : IDisposable
 
 	protected static void Frames(float seconds) { EngineLoop.Run(seconds); }
 
+	/// <summary>The store answers the full version's purchase paid (only a test may ask it to).</summary>
+	protected static void BuyFullVersion()
+	{
+		UnityEngine.Purchasing.UnityPurchasing.CompletePurchaseForTest(Program.FullVersionProductId);
+		EngineLoop.Frame(1f / 30f);
+	}
+
 	public virtual void Dispose()
 	{
 		EngineLoop.Reset();
