@@ -106,7 +106,7 @@ public class BhvInOutAlpha : BhvInOutValue {
                 inDefaultColors = new List<Color32>();
                 // Without vertex colours the mesh gets opaque white so alpha has something to
                 // scale.
-                if (sharedMesh.colors32 == null) {
+                if (sharedMesh.colors32.Length == 0) {
                     sharedMesh.colors32 = new Color32[sharedMesh.vertices.Length];
                     for(int i=0; i<sharedMesh.colors32.Length; i++) {
                         inDefaultColors.Add(new Color32(255, 255, 255, 255));
