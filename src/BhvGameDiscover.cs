@@ -68,12 +68,12 @@ public class BhvGameDiscover : BhvFSM
   void _Init()
   {
     goodElementSelect.gameObject.SetActive(false);
-    goodElementSelect.fxReaction = goodElementSelect.GetComponentInChildren<PlayFxComposite>();
+    goodElementSelect.fxReaction = goodElementSelect.GetComponentInChildren<PlayFxComposite>(true);
 
     foreach (BhvElementSelect bhvElementSelect in arrayWrongElementSelect )
     {
       bhvElementSelect.gameObject.SetActive(false);
-      bhvElementSelect.fxReaction = bhvElementSelect.GetComponentInChildren<PlayFxComposite>();
+      bhvElementSelect.fxReaction = bhvElementSelect.GetComponentInChildren<PlayFxComposite>(true);
     }
 
     if ( goodElementSelect.transform.parent != null )
