@@ -18,6 +18,7 @@ public class MultiAssetBundleController : MonoBehaviour
 			if (arrayAssetBundleController[i] != null && arrayAssetBundleController[i].CanBeUsed () == true)
 			{
 				_CreateNewGameObject (arrayAssetBundleController [i].GetGameObject ());
+				arrayAssetBundleController[i] = null;
 
 				// GetComponentInParent checks this transform first, so it is resized itself if it
 				// has a RectTransform.

@@ -7,11 +7,11 @@ public class UseAssetBundleObjectOnImage : UseAssetBundleObject
 
 	protected override void OnEnable ()
 	{
-		base.OnEnable ();
 		if(m_Image == null)
 		{
 			m_Image = GetComponent<Image>();
 		}
+		base.OnEnable ();
 	}
 
 	protected override System.Type GetAssetBundleObjectType()
