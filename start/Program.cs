@@ -23,12 +23,11 @@ public static class Program
 		return reached ? 0 : 1;
 	}
 
-	/// <summary>The menu scene is active and the fade into it is over.</summary>
+	/// <summary>The menu scene is active and the fade into it is over: the loading's pause is released.</summary>
 	public static bool IsInMenu()
 	{
 		ManagerScene managerScene = AppController.appController.managerScene;
-		return SceneManager.GetActiveScene().name == "MenuMain" && !managerScene.IsLoading()
-			&& Array.TrueForAll(managerScene.m_ArrayTransitionScene, t => !t.gameObject.activeInHierarchy || t.IsInScene());
+		return SceneManager.GetActiveScene().name == "MenuMain" && !managerScene.IsLoading() && !AppController.appController.managerTime.IsPaused();
 	}
 
 	/// <summary>The boot scene: a fresh engine, the app object, then the splash.</summary>

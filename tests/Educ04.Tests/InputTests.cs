@@ -1,0 +1,73 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Touches through ManagerInput to the object under the finger, and the Android back key.</summary>
+public class InputTests : GameTest
+{
+	// The scene manager leaves the fade into the menu, and its pause, in the first frame: ManagerInput takes touches once time runs.
+	public InputTests() { Frames(0.1f); }
+
+	static void Tap(Vector3 world)
+	{
+		Vector3 screen = Camera.main.WorldToScreenPoint(world);
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
+		{
+			Input.SetTouches(new Touch { fingerId = 2, position = new Vector2(screen.x, screen.y), phase = phase });
+			EngineLoop.Frame(1f / 30f);
+		}
+	}
+
+	[Fact]
+	public void ATouchButtonClicksOnReleaseWhenInteractiveAndARaycastLockInFrontTakesTheTouch()
+	{
+		int clicks = 0;
+		GameObject go = new GameObject("TouchButton");
+		go.transform.position = new Vector3(1f, 1f, 10f);
+		ButtonWithRenderer button = go.AddComponent<ButtonWithRenderer>();
+		button.OnClick.AddListener(() => clicks++);
+
+		Tap(go.transform.position);
+		Assert.Equal(1, clicks);
+		button.SetInteractive(false);
+		Tap(go.transform.position);
+		Assert.Equal(1, clicks);
+
+		button.SetInteractive(true);
+		GameObject shield = new GameObject("Lock");
+		shield.transform.position = new Vector3(1f, 1f, 12f);
+		shield.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 1f);
+		shield.AddComponent<UILockRayscast>();
+		Tap(go.transform.position);
+		Assert.Equal(1, clicks);
+	}
+
+	[Fact]
+	public void TheBackKeyClicksTheLastShownBackCommandAndQuitsWhenNoneIsInteractive()
+	{
+		var clicks = new System.Collections.Generic.List<string>();
+		UIAndroidBackCommand Command(string name)
+		{
+			GameObject go = new GameObject(name);
+			go.AddComponent<Button>().onClick.AddListener(() => clicks.Add(name + ".button"));
+			UIAndroidBackCommand command = go.AddComponent<UIAndroidBackCommand>();
+			command.OnBackButton.AddListener(() => clicks.Add(name));
+			return command;
+		}
+		void Back() { Input.PressKey(KeyCode.Escape); EngineLoop.Frame(1f / 30f); }
+
+		UIAndroidBackCommand page = Command("Page"), popup = Command("Popup");
+		Back();
+		Assert.Equal(new[] { "Popup", "Popup.button" }, clicks);
+		popup.gameObject.SetActive(false);
+		Back();
+		Assert.Equal(new[] { "Popup", "Popup.button", "Page", "Page.button" }, clicks);
+		Assert.False(Application.quitRequested);
+
+		page.button.interactable = false;
+		EngineLoop.Frame(1f / 30f);
+		Back();
+		Assert.Equal(4, clicks.Count);
+		Assert.True(Application.quitRequested);
+	}
+}
