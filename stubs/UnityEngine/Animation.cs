@@ -21,10 +21,6 @@ namespace UnityEngine
             get { return m_Name != null ? Animator.StringToHash(m_Name) : 0; }
         }
 
-        public bool IsName(string name)
-        {
-            return m_Name != null && m_Name == name;
-        }
     }
 
     /// <summary>Base of the state callbacks; they run for the state the Animator is in.</summary>
@@ -65,8 +61,6 @@ namespace UnityEngine
         }
 
         public void SetTrigger(string name) { SetBool(name, true); }
-
-        public void ResetTrigger(string name) { SetBool(name, false); }
 
         public void SetBool(string name, bool value) { m_Bools[StringToHash(name)] = value; }
 

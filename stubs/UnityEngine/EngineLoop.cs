@@ -17,7 +17,6 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
 		internal static readonly List<AsyncOperation> s_Operations = new List<AsyncOperation>();
-		internal static float s_LevelLoadTime;
 		static float s_FixedAccumulator;
 
 		/// <summary>The build's list of scene names (Application.CanStreamedLevelBeLoaded answers from it).</summary>
@@ -43,7 +42,7 @@ namespace UnityEngine
 			s_Objects.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroys.Clear(); s_Operations.Clear();
 			sceneNames.Clear(); sceneBuilders.Clear();
 			Time.timeScale = 1f; Time.time = 0f; Time.unscaledTime = 0f; Time.realtimeSinceStartup = 0f; Time.frameCount = 0;
-			Time.deltaTime = 0f; Time.unscaledDeltaTime = 0f; Time.fixedTime = 0f; s_FixedAccumulator = 0f; s_LevelLoadTime = 0f;
+			Time.deltaTime = 0f; Time.unscaledDeltaTime = 0f; Time.fixedTime = 0f; s_FixedAccumulator = 0f;
 			Application.ResetRequests();
 			Input.Reset();
 			SceneManager.Reset(firstSceneName);

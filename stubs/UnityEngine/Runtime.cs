@@ -15,14 +15,12 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float fixedTime { get; internal set; }
 		public static int frameCount { get; internal set; }
-		public static float timeSinceLevelLoad { get { return time - EngineLoop.s_LevelLoadTime; } }
 	}
 
 	public enum LogType { Error, Assert, Warning, Log, Exception }
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Write(LogType.Log, message); }
 		public static void Log(object message, Object context) { Write(LogType.Log, message); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
@@ -30,7 +28,6 @@ namespace UnityEngine
 		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
 		public static void LogException(Exception e) { Write(LogType.Exception, e); }
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 
 		static void Write(LogType type, object message)
@@ -54,10 +51,7 @@ namespace UnityEngine
 		/// <summary>A folder the start and the tests set.</summary>
 		public static string persistentDataPath { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Educ04");
 		public static string streamingAssetsPath { get; set; } = System.IO.Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-		public static string temporaryCachePath { get { return System.IO.Path.GetTempPath(); } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		/// <summary>A setting: the device the game believes it runs on.</summary>
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		/// <summary>A setting: the device's language.</summary>
@@ -68,7 +62,6 @@ namespace UnityEngine
 		public static string identifier { get { return bundleIdentifier; } }
 		public static string unityVersion { get { return "stand-in"; } }
 		public static string installerName { get; set; } = "";
-		public static int targetFrameRate { get; set; } = -1;
 
 		/// <summary>The URLs handed to the device's browser or store, newest last.</summary>
 		public static readonly List<string> openedURLs = new List<string>();

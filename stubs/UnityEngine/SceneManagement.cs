@@ -13,8 +13,6 @@ namespace UnityEngine.SceneManagement
 		internal Scene(int handle) { m_Handle = handle; }
 		public string name { get { return SceneManager.NameOf(m_Handle); } }
 		public bool IsValid() { return SceneManager.NameOf(m_Handle) != null; }
-		public bool isLoaded { get { return IsValid(); } }
-		public int buildIndex { get { return EngineLoop.sceneNames.IndexOf(name); } }
 		public GameObject[] GetRootGameObjects()
 		{
 			var list = new List<GameObject>();
@@ -49,9 +47,7 @@ namespace UnityEngine.SceneManagement
 
 		static Scene Add(string name) { Scene s = new Scene(++s_NextHandle); s_Loaded[s.m_Handle] = name; return s; }
 
-		public static int sceneCount { get { return s_Loaded.Count - 1; } }
 		public static Scene GetActiveScene() { return s_Active; }
-		public static bool SetActiveScene(Scene scene) { if (!scene.IsValid()) return false; s_Active = scene; return true; }
 		public static Scene GetSceneByName(string name)
 		{
 			foreach (KeyValuePair<int, string> p in s_Loaded) if (p.Value == name && p.Key != DontDestroyScene.m_Handle) return new Scene(p.Key);
@@ -89,7 +85,6 @@ namespace UnityEngine.SceneManagement
 					if (handle != DontDestroyScene.m_Handle) Unload(new Scene(handle));
 			}
 			Scene scene = Add(sceneName);
-			EngineLoop.s_LevelLoadTime = Time.time;
 			Scene previous = s_Active;
 			s_Active = scene;
 			Action build;
