@@ -191,21 +191,24 @@ public class BhvMailSend : BhvFSM
 
         body += System.Environment.NewLine;
 
-        body += "Device : ";
-        body += SystemInfo.deviceName;
-        body += ", ";
-        body += SystemInfo.deviceModel;
-        body += ", ";
-        body += Application.platform.ToString();
-        body += ", ";
-        body += SystemInfo.operatingSystem;
-        body += ".";
+        if (deviceInfos)
+        {
+            body += "Device : ";
+            body += SystemInfo.deviceName;
+            body += ", ";
+            body += SystemInfo.deviceModel;
+            body += ", ";
+            body += Application.platform.ToString();
+            body += ", ";
+            body += SystemInfo.operatingSystem;
+            body += ".";
 
-        body += System.Environment.NewLine;
+            body += System.Environment.NewLine;
 
-        body += "Id : ";
-        body += SystemInfo.deviceUniqueIdentifier;
-        body += " ";
+            body += "Id : ";
+            body += SystemInfo.deviceUniqueIdentifier;
+            body += " ";
+        }
 
         return body;
     }

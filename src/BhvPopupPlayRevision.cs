@@ -42,12 +42,12 @@ public class BhvPopupPlayRevision : MonoBehaviour {
 
             // sort list by # of error
             List<KeyValuePair<OperationDesc.OperationDescInfos, int>> sortedList = dictionaryOperationDescError.ToList();
-            // Sorts in ascending order of count. Only the first arrayTransformButton.Length
-            // entries are kept.
+            // Sorts in descending order of count, so the first arrayTransformButton.Length
+            // entries kept are the most missed.
             sortedList.Sort(delegate(KeyValuePair<OperationDesc.OperationDescInfos, int> pair1,
              KeyValuePair<OperationDesc.OperationDescInfos, int> pair2)
              {
-                 return pair1.Value.CompareTo(pair2.Value);
+                 return pair2.Value.CompareTo(pair1.Value);
              }); 
 
             // copy operation info

@@ -20,6 +20,7 @@ public class ControllerGameDefi : ControllerGame {
 		// The static instance is set before base.Awake so that anything base initialisation
 		// reaches can already use it.
 		controllerGameDefi = this;
+		AppControllerEduc04.appControllerEduc04.managerSceneEduc04.m_PlayTraining = false;
 		base.Awake();
 	}
 

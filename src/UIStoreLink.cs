@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Opens a store page chosen by the Android store that the IAP manager reports. NotSpecified and
-/// any other value get urlGeneric.
+/// Opens a store page: on iPhone and OS X the App Store link, elsewhere one chosen by the Android
+/// store that the IAP manager reports. NotSpecified and any other value get urlGeneric.
 /// </summary>
 public class UIStoreLink : MonoBehaviour
 {
@@ -101,6 +101,10 @@ public class UIStoreLink : MonoBehaviour
 
     private string _ComputeURLFromPLatform()
     {
+        if (Application.platform == RuntimePlatform.IPhonePlayer ||
+            Application.platform == RuntimePlatform.OSXPlayer)
+            return _ComputeURLIOS();
+
         switch (AppController.appController.managerIAP.GetAndroidStore())
         {
             case UnityEngine.Purchasing.AndroidStore.NotSpecified:

@@ -1,7 +1,7 @@
 // Stand-in for Unity's audio: UnityEngine.Audio (AudioMixer, AudioMixerGroup,
 // AudioMixerSnapshot) and UnityEngine's AudioSource, AudioClip and AudioListener: called members
 // only. No sound is made: a source keeps its play state and position, advanced each frame by
-// real (unscaled) time, so it stops by itself once its clip has played.
+// real (unscaled) time, so it stops by itself once its clip has played or is taken away.
 using System.Collections.Generic;
 using UnityEngine.Audio;
 
@@ -139,9 +139,9 @@ namespace UnityEngine
                 m_Delay = 0f;
             }
             time += deltaTime;
-            if (time >= clip.length)
+            if (clip == null || time >= clip.length)
             {
-                if (loop && clip.length > 0f)
+                if (clip != null && loop && clip.length > 0f)
                     time %= clip.length;
                 else
                 {

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -47,12 +48,18 @@ public class ChallengeTests : GameScreenTest
 	}
 
 	[Fact]
-	public void TheRoundEndsAtZeroLivesAsALossThatKeepsTheRecord()
+	public void AfterATrainingRoundTheRoundShowsItsLivesAndEndsAtZeroAsALossThatKeepsTheRecord()
 	{
+		nbQuestions = 1;
+		EnterPlay(4, true);
+		PlayRound(1, (l, r) => true);
+		game.buttonMenu.OnPointerClick(null);
+		Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "MenuMain" && !app.managerScene.IsLoading()));
 		lives = 1;
 		EnterChallenge(4);
 
 		var question = Ask();
+		Assert.True(game.uiScore.gameObject.activeSelf);
 		Answer(question.q, question.left * question.right, false);
 		Assert.True(EngineLoop.RunUntil(() => game.buttonMenu.isActiveAndEnabled || Ready(keypad)));
 

@@ -385,12 +385,13 @@ public class GameplayTests : GameScreenTest
 	}
 
 	[Fact]
-	public void AfterTooManyWrongAnswersTheMenuButtonOpensTheRevisionPopupWithTheMissedOperations()
+	public void AfterTooManyWrongAnswersTheMenuButtonOpensTheRevisionPopupWithTheMostMissedOperations()
 	{
-		nbQuestions = 3;
 		EnterPlay(5, false);
+		PlayRound(10, (l, r) => r != 1);
+		game.buttonRestart.OnPointerClick(null);
 
-		var asked = PlayRound(3, (l, r) => false);
+		PlayRound(10, (l, r) => r % 2 == 0);
 
 		Assert.False(game.buttonRestart.isActiveAndEnabled);
 		Assert.Equal(game.transformButtonMenuOnly.localPosition, game.buttonMenu.transform.localPosition);
@@ -398,10 +399,12 @@ public class GameplayTests : GameScreenTest
 		Frames(0.1f);
 		Assert.True(game.popupRevision.isOpen);
 		BhvPopupPlayRevision revision = game.popupRevision.GetComponent<BhvPopupPlayRevision>();
-		int[] missed = asked.Select(a => a.right).OrderBy(r => r).ToArray();
-		Assert.Equal(missed, revision.arrayButtonLearnPage.Where(b => b.gameObject.activeSelf).Select(b => b.operationRightChiffre));
-		for (int i = 0; i < 3; i++)
-			Assert.Equal(revision.arrayTransformButton[i].localPosition, revision.arrayButtonLearnPage[missed[i] - 1].transform.localPosition);
+		int[] shown = revision.arrayButtonLearnPage.Where(b => b.gameObject.activeSelf).Select(b => b.operationRightChiffre).ToArray();
+		Assert.Equal(4, shown.Length);
+		Assert.Equal(1, shown[0]);
+		Assert.All(shown, r => Assert.Equal(1, r % 2));
+		for (int i = 0; i < 4; i++)
+			Assert.Equal(revision.arrayTransformButton[i].localPosition, revision.arrayButtonLearnPage[shown[i] - 1].transform.localPosition);
 	}
 
 	[Fact]

@@ -181,8 +181,12 @@ public class ServicesTests : GameTest
 		link.m_AutoLinkCompute = false;
 		button.OnPointerClick(null);
 		googlePlay.ButtonLaunchEvent();
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		link.m_AutoLinkCompute = link.addAfiliateId = true;
+		button.OnPointerClick(null);
 
-		Assert.Equal(new[] { link.urlGeneric, "market://details?id=" + Application.bundleIdentifier, link.urlAmazonApps, site.urlToLaunch }, Application.openedURLs);
+		string appStore = link.urlIOS + app.GetAppIdIOS() + "?at=" + app.m_AffiliateIdIOS;
+		Assert.Equal(new[] { link.urlGeneric, "market://details?id=" + Application.bundleIdentifier, link.urlAmazonApps, site.urlToLaunch, appStore }, Application.openedURLs);
 	}
 
 	/// <summary>
