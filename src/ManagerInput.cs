@@ -122,6 +122,13 @@ public class ManagerInput : Manager {
 			//	pour que l'utilisation soit plus facile
 			//
 			_UpdateTouch();
+		} else {
+			// temps arrêté : on libère quand même les doigts levés, sinon ils resteraient dans la liste
+			for (int i = 0; i < Input.touchCount; i++) {
+				if (Input.touches [i].phase == TouchPhase.Ended || Input.touches [i].phase == TouchPhase.Canceled) {
+					RemoveInputTouch (GetInputTouchById( Input.touches[i].fingerId));
+				}
+			}
 		}
 		_UpdateButtonBack();
 	}

@@ -100,6 +100,8 @@ public class ManagerProfil : Manager {
 		if (profilIndex == curProfilIndex) {
 			curProfilIndex = -1;
 			_ChangeCurProfil(Math.Min(Math.Max( profilIndex - 1, 0), _listProfilInfos.Count - 1), true);
+		} else if (profilIndex >= 0 && profilIndex < curProfilIndex) {
+			curProfilIndex--;				// le profil courant recule d'une place dans la liste
 		}
 	}
 	public void ChangeCurProfil( int newProfilIndex ){

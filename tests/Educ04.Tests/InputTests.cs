@@ -8,15 +8,14 @@ public class InputTests : GameTest
 	// The scene manager leaves the fade into the menu, and its pause, in the first frame: ManagerInput takes touches once time runs.
 	public InputTests() { Frames(0.1f); }
 
-	static void Tap(Vector3 world)
+	static void Finger(Vector3 world, TouchPhase phase)
 	{
 		Vector3 screen = Camera.main.WorldToScreenPoint(world);
-		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
-		{
-			Input.SetTouches(new Touch { fingerId = 2, position = new Vector2(screen.x, screen.y), phase = phase });
-			EngineLoop.Frame(1f / 30f);
-		}
+		Input.SetTouches(new Touch { fingerId = 2, position = new Vector2(screen.x, screen.y), phase = phase });
+		EngineLoop.Frame(1f / 30f);
 	}
+
+	static void Tap(Vector3 world) { Finger(world, TouchPhase.Began); Finger(world, TouchPhase.Ended); }
 
 	[Fact]
 	public void ATouchButtonClicksOnReleaseWhenInteractiveAndARaycastLockInFrontTakesTheTouch()
@@ -39,6 +38,24 @@ public class InputTests : GameTest
 		shield.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 1f);
 		shield.AddComponent<UILockRayscast>();
 		Tap(go.transform.position);
+		Assert.Equal(1, clicks);
+	}
+
+	[Fact]
+	public void AFingerLiftedDuringThePauseIsReleasedSoItsNextTapReachesTheButtonUnderIt()
+	{
+		GameObject held = new GameObject("Held"), next = new GameObject("Next");
+		held.transform.position = new Vector3(1f, 1f, 10f);
+		next.transform.position = new Vector3(-2f, -2f, 10f);
+		held.AddComponent<ButtonWithRenderer>();
+		int clicks = 0;
+		next.AddComponent<ButtonWithRenderer>().OnClick.AddListener(() => clicks++);
+
+		Finger(held.transform.position, TouchPhase.Began);
+		app.managerTime.DoPause();
+		Finger(held.transform.position, TouchPhase.Ended);
+		app.managerTime.UnPause();
+		Tap(next.transform.position);
 		Assert.Equal(1, clicks);
 	}
 

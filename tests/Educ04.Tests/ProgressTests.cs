@@ -66,6 +66,15 @@ public class ProgressTests : GameTest
 		Assert.True(Operations.IsOperationLearned(5, 2));
 		Assert.True(Operations.IsChiffreDiscovered(2));
 		Assert.Equal((1, 1), (Operations.FindOperationDesc(2, 5).infos.curLevel, Operations.FindOperationDesc(2, 5).infos.curSubLevel));
+
+		// Deleting a profile listed before the current one keeps the current one, across a restart too.
+		app.managerProfil.ChangeCurProfil(1);
+		Operations.DiscoverChiffre(9);
+		app.managerProfil.DeleteProfil(app.managerProfil.GetProfilInfos(first));
+		app.SaveAllData();
+		Restart();
+		Assert.Equal("Tom", app.managerProfilEduc04.GetCurProfilInfosEduc04().userName);
+		Assert.True(Operations.IsChiffreDiscovered(9));
 	}
 
 	[Fact]
