@@ -260,9 +260,8 @@ public class ManagerScene : Manager
 
 	public bool IsLoading()
 	{
-		// Only transition out and loading block new requests. Unloading, activation and transition
-		// in do not.
-		return this._Fsm.GetState() == 1 || this._Fsm.GetState() == 3;
+		// Every state from transition out to transition in blocks new requests.
+		return this._Fsm.GetState() > 0;
 	}
 
 	public void SetTransitionType(int transitionType)

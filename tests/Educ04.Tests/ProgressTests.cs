@@ -169,7 +169,7 @@ public class ProgressTests : GameTest
 		button.transitionType.value = (int)ManagerScene.E_TRANSITION_TYPE.FADE_TO_BLACK;
 		go.SetActive(true);
 		BhvTransitionScene fade = app.managerScene.m_ArrayTransitionScene[(int)ManagerScene.E_TRANSITION_TYPE.FADE_TO_BLACK];
-		// The splash's fade into the menu ends first (a load asked during it loses its transition).
+		// The splash's fade into the menu ends first (a load asked during it is refused).
 		Assert.True(EngineLoop.RunUntil(() => !fade.gameObject.activeSelf));
 
 		var errors = new List<string>();
@@ -181,6 +181,10 @@ public class ProgressTests : GameTest
 		Assert.True(fade.gameObject.activeSelf);
 		// The menu is unloaded first, while the placeholder scene holds the place (StateUnloading).
 		var seen = new List<string>();
+		Assert.True(EngineLoop.RunUntil(() => { seen.Add(SceneManager.GetActiveScene().name); return seen[^1] == "Inversion"; }));
+		// A load asked while the new scene is still activated or fades in is refused.
+		app.managerSceneEduc04.LaunchLoadingFromCurOperationLearn();
+		Frames(1f);
 		Assert.True(EngineLoop.RunUntil(() => { seen.Add(SceneManager.GetActiveScene().name); return !app.managerScene.IsLoading() && !fade.gameObject.activeSelf; }));
 
 		Assert.Equal(new[] { "MenuMain", "transitionScene", "Inversion" }, seen.Distinct());
