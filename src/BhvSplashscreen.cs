@@ -210,6 +210,7 @@ public class BhvSplashscreen : BhvFSM
 				}						
 				break;
 			case E_FSM_EVENT.FSM_EXIT:
+				NoodlePermissionGranter.PermissionRequestCallback -= PermissionRequestCallback;
 				break;
 		}
 	}

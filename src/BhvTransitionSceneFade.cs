@@ -139,7 +139,10 @@ public class BhvTransitionSceneFade : BhvTransitionScene
             case E_FSM_EVENT.FSM_EXIT:
                 // The capture image is swapped in on exit, and the black overlay is hidden, so the
                 // frozen frame covers the screen during loading.
-                StopCoroutine("CaptureScreen");
+                if (_coroutineCaptureScreen != null)
+                {
+                    StopCoroutine(_coroutineCaptureScreen);
+                }
                 if (_captureScreen != null && m_ImageScreenTransition != null)
                 {
                     if (bhvFadeBlack)

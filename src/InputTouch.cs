@@ -50,8 +50,8 @@ public class InputTouch
             this.phase = TouchPhase.Moved;
         }
         this.position = newPosition;
-        // deltaTime grows across calls instead of holding the last frame's time.
-        this.deltaTime += Time.deltaTime;
+        // deltaTime holds the last frame's time, as the device's touch does.
+        this.deltaTime = Time.deltaTime;
     }
 
     public Vector2 deltaPosition { get; private set; }

@@ -47,7 +47,7 @@ public class ManagerAudio : Manager
     public void		AudioFadeUp()
     {
 		if (volumeUpMaster)
-			volumeUpMaster.TransitionTo(0f);
+			volumeUpMaster.TransitionTo(durationMasterAudioFadeUp);
     }
 
 	public void		AudioFadeDown(float fadeTime)

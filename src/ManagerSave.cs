@@ -132,8 +132,11 @@ public abstract class ManagerSave : Manager {
 			reader.XmlResolver = null;
 			reader.WhitespaceHandling = WhitespaceHandling.Significant;
 			reader.Normalization = true;
-			result = xSerializer.Deserialize (reader);
-			fs.Close ();
+			try {
+				result = xSerializer.Deserialize (reader);
+			} finally {
+				fs.Close ();
+			}
 		}
 		return result;
 	}
@@ -146,8 +149,11 @@ public abstract class ManagerSave : Manager {
 		// serialization des data
 		XmlSerializer xSerializer = new XmlSerializer (typeofData, _listExtraType.ToArray());
 		FileStream fs = File.Create(directory + fileName);
-		xSerializer.Serialize(fs, saveData);
-		fs.Close ();
+		try {
+			xSerializer.Serialize(fs, saveData);
+		} finally {
+			fs.Close ();
+		}
 	}
 
 	// serialisation binary
@@ -156,8 +162,11 @@ public abstract class ManagerSave : Manager {
 		if (File.Exists (filePath)) {
 			BinaryFormatter bf = new BinaryFormatter ();
 			FileStream file = File.Open (filePath, FileMode.Open );
-			result = bf.Deserialize (file);
-			file.Close();
+			try {
+				result = bf.Deserialize (file);
+			} finally {
+				file.Close();
+			}
 		}
 		return result;
 	}
@@ -204,6 +213,6 @@ public abstract class ManagerSave : Manager {
 	
 	public override void WriteSaveDataSpecific(SaveDataSpecific saveDataSpecific){
 		base.WriteSaveDataSpecific(saveDataSpecific);
-		saveDataSpecific.version = GetVersionSaveGeneric ();
+		saveDataSpecific.version = GetVersionSaveSpecific ();
 	}
 }
