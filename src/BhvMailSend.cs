@@ -132,7 +132,7 @@ public class BhvMailSend : BhvFSM
     /// </summary>
     public void SendCompletedCallback(object sender, AsyncCompletedEventArgs e)
     {
-        if(e.Error == null)
+        if(e.Error == null && !e.Cancelled)
         {
             Debug.Log("Email send with sucess");
 

@@ -624,12 +624,12 @@ public class BhvOperationQuestion : BhvFSM
 		switch(stateEvent)
 		{
 		case E_FSM_EVENT.FSM_ENTER:
-			// The && and || grouping makes any right card at level 2 qualify on its own. The swap
-			// runs only when the right card's value is smaller than the left's.
-			if ((((_cardQuestionLeft.HasLevel(1)) 
+			// Both cards must be at level 1 or 2. The swap runs only when the right card's value is
+			// smaller than the left's.
+			if (((_cardQuestionLeft.HasLevel(1)) 
 			      || (_cardQuestionLeft.HasLevel(2)))
-			     && _cardQuestionRight.HasLevel(1)) 
-			    || (_cardQuestionRight.HasLevel(2)))
+			     && (_cardQuestionRight.HasLevel(1) 
+			    || (_cardQuestionRight.HasLevel(2))))
 			{
 				if (_cardQuestionRight.value < _cardQuestionLeft.value)
 				{

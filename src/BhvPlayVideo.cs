@@ -16,6 +16,7 @@ public class BhvPlayVideo : BhvFSM
     private MediaPlayerCtrl _mediaPlayerCtrl;
     private bool _autoPlayAfterLoad;
     private bool _bPaused;
+    private bool _bPausedByGame;
 
     public BhvPlayVideo()
     {
@@ -91,15 +92,17 @@ public class BhvPlayVideo : BhvFSM
 
         if (bPause)
         {
+            _bPausedByGame |= IsPlaying();
             PauseVideo();
         }
         else
         {
             // Resuming only restarts a video this pause actually stopped.
-            if (GetState() == (int)E_STATES.PAUSE)
+            if (_bPausedByGame && GetState() == (int)E_STATES.PAUSE)
             {
                 PlayVideo();
             }
+            _bPausedByGame = false;
         }
     }
 

@@ -443,8 +443,8 @@ public class ControllerGame : BhvFSM
 				buttonMenu.GetComponent<LoadPage>().ButtonLoadPage(-1, 3);
 			}
 		}
-		// Must Show PopUp Revision
-		else if( _MustShowPopupRevision() )
+		// Must Show PopUp Revision, once: after it is closed, or with nothing to show, the menu loads
+		else if( _MustShowPopupRevision() && popupRevision && _listAllErrorOperationDescInfos.Count > 0 && GetPreviousState() != (int)E_STATES.POPUP_REVISION )
 		{
 			SetState(6);
 		}

@@ -27,6 +27,7 @@ public class DownloadableAssetBundle : BhvFSM
 	//value read by bundle
 	AssetBundle _bundle;
 	AssetBundleRequest _bundleRequest;
+	AsyncOperation _sceneLoad;
 
 	string _nameAssetToLoad;
 
@@ -86,7 +87,7 @@ public class DownloadableAssetBundle : BhvFSM
 
 	public bool IsLoaded()
 	{
-		if (_bundleRequest != null || (_bundle != null && _bundle.isStreamedSceneAssetBundle))
+		if ((_bundleRequest != null && _bundleRequest.isDone) || (_sceneLoad != null && _sceneLoad.isDone))
 		{
 			return true;
 		}
@@ -160,9 +161,9 @@ public class DownloadableAssetBundle : BhvFSM
 		using(WWW www = WWW.LoadFromCacheOrDownload (_ComputeUrl(), m_cacheVersion))
 		{
 			yield return www;
-			if(www.error != null)
+			if(www.error != null || www.assetBundle == null)
 			{
-				_error = "WWW download had an error:" + www.error;
+				_error = "WWW download had an error:" + (www.error != null ? www.error : " No Asset Bundle at adress :" + www.url);
 				SetState ((int)E_STATE.ERROR);
 			}
 			else
@@ -202,6 +203,7 @@ public class DownloadableAssetBundle : BhvFSM
 		{
 			//additive scene
 			AsyncOperation ope = SceneManager.LoadSceneAsync(m_assetName, LoadSceneMode.Additive);
+			_sceneLoad = ope;
 			ope.allowSceneActivation = true;
 			yield return ope;
 		}
@@ -287,6 +289,7 @@ public class DownloadableAssetBundle : BhvFSM
 		{
 		case E_FSM_EVENT.FSM_ENTER:
 			_bundleRequest = null;
+			_sceneLoad = null;
 			StartCoroutine (LoadAsset(_nameAssetToLoad));
 			break;
 		case E_FSM_EVENT.FSM_UPDATE:

@@ -20,12 +20,12 @@ public class LocalizedAddTextDataStreamed : BhvFSM
     }
 
     /// <summary>
-    /// Returns the bundle asset whose name matches exactly. Otherwise it falls back to the
-    /// request's main asset, whatever its name.
+    /// Returns the bundle asset whose name matches exactly. Otherwise, or without a bundle, it
+    /// returns null.
     /// </summary>
     private UnityEngine.Object FindLanguageObject(string fileName)
     {
-        if (this.m_downloadableAssetBundle.BundleRequest.allAssets.Length > 0)
+        if (this.m_downloadableAssetBundle && this.m_downloadableAssetBundle.BundleRequest.allAssets.Length > 0)
         {
             for (int i = 0; i < this.m_downloadableAssetBundle.BundleRequest.allAssets.Length; i++)
             {
@@ -35,7 +35,7 @@ public class LocalizedAddTextDataStreamed : BhvFSM
                 }
             }
         }
-        return this.m_downloadableAssetBundle.BundleRequest.asset;
+        return null;
     }
 
     private void _AddText(SmartLocalization.LanguageManager thisLanguageManager)

@@ -87,7 +87,11 @@ public class LocalizedAudioClip : MonoBehaviour
             {
                 this._curPathAudioClip = this.pathAudioClipCurrent;
                 AudioClip newClip = Resources.Load(this.pathAudioClipCurrent) as AudioClip;
-                this.ApplyNewAudioClip(newClip);
+                // A missing clip leaves the slots filled, so a later language can still replace it.
+                if (newClip != null)
+                {
+                    this.ApplyNewAudioClip(newClip);
+                }
             }
         }
     }

@@ -33,8 +33,9 @@ public class MenusController : MonoBehaviour
 	protected virtual void OnEnable()
 	{
 		// Deactivates every submenu and its objects, inactive ones included, so Start always opens
-		// from a clean state with no history.
+		// from a clean state with no history and no current submenu.
 		prevSubMenu = null;
+		curSubMenu = null;
 		
 		// Close all submenus
 		SubMenuController[] arraySubMenus = GetComponentsInChildren<SubMenuController>(true);

@@ -59,6 +59,7 @@ public class SubMenuControllerDefi : SubMenuController
             {
                 bhvInOutButton.GetComponent<UnityEngine.UI.Button>().interactable = false;
             }
+            bhvInOutTextLevel.GoingOut();
         }
         
         if (AppControllerEduc04.appControllerEduc04.managerSceneEduc04.ListTableSelection.Count >= 0)
@@ -703,7 +704,7 @@ public class UIProfilEdition : UnityEngine.MonoBehaviour
                 this.textProfilName.text = string.Empty;
                 // Focus is given to the name field after 2 real seconds, unaffected by timeScale.
                 // It happens only if the player has not already focused the field or typed a name.
-                StartCoroutine(this.ActivateInputFieldName());
+                StartCoroutine("ActivateInputFieldName");
             }
 
             if (this.niveau)
@@ -921,7 +922,7 @@ public class UIProfilEdition : UnityEngine.MonoBehaviour
 
     public void Close()
     {
-        StopCoroutine(this.ActivateInputFieldName());
+        StopCoroutine("ActivateInputFieldName");
 
         if (this.GetComponent<UIPopup>())
         {

@@ -121,6 +121,7 @@ public class DownloadTests : GameTest
 			texts.m_downloadableAssetBundle = bundle;
 			texts.fileName = "Texts";
 		});
+		LanguageTests.Build("TextsWithoutBundle", go => go.AddComponent<LocalizedAddTextDataStreamed>().fileName = "Texts");
 
 		Until(bundle.InError);
 		Assert.Equal("", text.text);

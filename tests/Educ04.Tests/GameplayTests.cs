@@ -385,7 +385,7 @@ public class GameplayTests : GameScreenTest
 	}
 
 	[Fact]
-	public void AfterTooManyWrongAnswersTheMenuButtonOpensTheRevisionPopupWithTheMostMissedOperations()
+	public void AfterTooManyWrongAnswersTheMenuButtonOpensTheRevisionPopupWithTheMostMissedOperationsOnceThenLoadsTheMenu()
 	{
 		EnterPlay(5, false);
 		PlayRound(10, (l, r) => r != 1);
@@ -405,6 +405,11 @@ public class GameplayTests : GameScreenTest
 		Assert.All(shown, r => Assert.Equal(1, r % 2));
 		for (int i = 0; i < 4; i++)
 			Assert.Equal(revision.arrayTransformButton[i].localPosition, revision.arrayButtonLearnPage[shown[i] - 1].transform.localPosition);
+
+		game.popupRevision.Close();
+		Frames(0.5f);
+		game.buttonMenu.OnPointerClick(null);
+		Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "MenuMain"));
 	}
 
 	[Fact]

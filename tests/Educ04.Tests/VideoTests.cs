@@ -31,6 +31,11 @@ public class VideoTests : GameTest
 		Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.PAUSED, player.GetCurrentState());
 		app.managerTime.UnPause();
 		Assert.True(video.IsPlaying());
+		video.PauseVideo();
+		app.managerTime.DoPause();
+		app.managerTime.UnPause();
+		Assert.True(video.IsPaused());
+		video.PlayVideo();
 		Assert.True(EngineLoop.RunUntil(video.IsFinished, 1f / 30f, 40));
 		Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.END, player.GetCurrentState());
 
