@@ -120,9 +120,9 @@ public class BhvInOut : BhvFSM {
     public void SwitchInOut() {
         if (Application.isPlaying) {
             if (CanGoingIn())
-                ChooseStateGoingIn();
+                GoingIn();
             else if (CanGoingOut())
-                ChooseStateGoingOut();
+                GoingOut();
         }
     }
 

@@ -14,7 +14,7 @@ public class BhvInOutShaderValueFloat : BhvInOutValue {
         Renderer cptRenderer = GetComponent<Renderer>();
         // Without a renderer or the named property the block stays null and _ApplyValue does
         // nothing.
-        if (cptRenderer != null && cptRenderer.material.HasProperty(nameShaderValue))
+        if (cptRenderer != null && cptRenderer.sharedMaterial.HasProperty(nameShaderValue))
             _propertiesBlockFloat = new MaterialPropertyBlock();
         base.Awake();
     }

@@ -54,7 +54,7 @@ public class BhvLerpWithTime : BhvFSM
 
         // The lerp starts from the current position each frame, so movement is faster than the
         // curve suggests and keeps easing after the ratio reaches 1.
-        transform.position = Vector3.Slerp(transform.position, ComputeMovePos(), ratio);
+        transform.position = Vector3.Lerp(transform.position, ComputeMovePos(), ratio);
     }
 
     public void ToggleMove()

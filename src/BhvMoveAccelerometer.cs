@@ -217,9 +217,9 @@ public class BhvMoveAccelerometer : BhvMove {
 				float blendX = 0;
 				
 				// Find the max range speed value on x
-				float maxBlendSpeedX = _ComputeMaxBlendSpeed(-1);
+				float maxBlendSpeedX = _ComputeMaxBlendSpeed(animBlendMaxSpeed.x);
 
-				// Blend values are velocity over linearSpeed, so they fall in -1..1 at full speed.
+				// Blend values are velocity over the max blend speed, so they fall in -1..1 at that speed.
 				blendX = Service.Interval_LERP(m_vCurVelocityDirection.x * curLinearVelocityReal / maxBlendSpeedX, -1, 1, -1, 1);
 
 				animator.SetFloat(velocityXHash, blendX);
@@ -231,7 +231,7 @@ public class BhvMoveAccelerometer : BhvMove {
 				float blendZ = 0;
 
 				// Find the max range speed value on z
-				float maxBlendSpeedZ = _ComputeMaxBlendSpeed(-1);
+				float maxBlendSpeedZ = _ComputeMaxBlendSpeed(animBlendMaxSpeed.z);
 
 				blendZ = Service.Interval_LERP(m_vCurVelocityDirection.z * curLinearVelocityReal / maxBlendSpeedZ, -1, 1, -1, 1);
 

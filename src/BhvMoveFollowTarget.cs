@@ -20,8 +20,8 @@ public class BhvMoveFollowTarget : BhvMove
         defaultRotation = transform.localRotation;
 
         // targetToFollow must be set before Awake. The offset from the start pose is kept all the
-        // time, whatever keepStartOffset says.
-        offset = this.transform.position - targetToFollow.position;
+        // time when keepStartOffset is set.
+        offset = keepStartOffset ? this.transform.position - targetToFollow.position : Vector3.zero;
         oldTargetPosition = targetToFollow.position;
     }    
 

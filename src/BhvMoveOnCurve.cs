@@ -67,7 +67,7 @@ public class BhvMoveOnCurve : BhvFSM {
 
 	public void Move()
 	{
-		SetState((int)E_STATES.MOVE);
+		SetState((int)E_STATES.MOVE, true);
 	}
 	
 	public bool IsFinished()
@@ -181,6 +181,7 @@ public class BhvMoveOnCurve : BhvFSM {
 					_transformConfig.rotation (rotTarget, false);
 				}
 
+				rotationFinished = false;
 				SetGoTween(new GoTween(transform, duration, _transformConfig,null));
 				Go.addTween(goTween);
 			}

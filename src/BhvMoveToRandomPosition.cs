@@ -161,7 +161,7 @@ public class BhvMoveToRandomPosition : BhvMove
 				{
 					// Needed to have no shift in last frame.
 					transform.position = targetPositon;
-					transform.rotation = transform.localRotation;
+					transform.localRotation = transform.localRotation;
 
 					SetState((int) E_STATES.STAND);
 				}

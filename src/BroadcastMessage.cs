@@ -7,8 +7,8 @@ public class BroadcastMessage : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The root is skipped so its own handlers do not call this again. Deeper objects receive the
-	/// message once per ancestor below the root.
+	/// The root is skipped so its own handlers do not call this again. Each object below the root
+	/// receives the message once.
 	/// </summary>
 	private void _BroadCastMessage(string functionName, object parameter)
 	{
@@ -18,7 +18,7 @@ public class BroadcastMessage : MonoBehaviour
 			Transform transform = componentsInChildren[i];
 			if (transform != base.transform)
 			{
-				transform.gameObject.BroadcastMessage(functionName, parameter, SendMessageOptions.DontRequireReceiver);
+				transform.gameObject.SendMessage(functionName, parameter, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}

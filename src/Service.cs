@@ -10,7 +10,7 @@ public static class Service {
     #region Math
     /// <summary>
     /// Maps fval into the destination range with easing. It normalises to 0..1 first, then lets the
-    /// GoKit ease run over min_dst to min_dst+max_dst with duration 1.
+    /// GoKit ease run over min_dst to max_dst with duration 1.
     /// </summary>
     public static float Interval_LERP(float fval, float min_src, float max_src, float min_dst, float max_dst, GoEaseType easeType)
     {
@@ -19,7 +19,7 @@ public static class Service {
         var easeFn = GoTweenUtils.easeFunctionForType(easeType, null);
 
         // The third argument of the ease is a change amount, not an end value.
-        retValue = easeFn(retValue, min_dst, max_dst, 1);
+        retValue = easeFn(retValue, min_dst, max_dst - min_dst, 1);
 
         return retValue;
     }
@@ -230,7 +230,7 @@ public static class Service {
     /// </summary>
     public static T Bhv_GetWithId<T>(GameObject gameObject, int idBhv) where T : Bhv
     {
-        if (typeof(T).IsSubclassOf(typeof(Bhv)))
+        if (typeof(Bhv).IsAssignableFrom(typeof(T)))
         {
             Component[] arrayComponents = gameObject.GetComponents(typeof(T));
 

@@ -47,7 +47,8 @@ public class UIDrawElementImageRatio : UIDrawElement
                     curPlayFx = fxDecrease;
                 }
                 Vector3 newPos = Vector3.Lerp(transformPosBegin.position, transformPosEnd.position, _curDrawValue);
-                curPlayFx.transform.position = newPos;
+                if (curPlayFx)
+                    curPlayFx.transform.position = newPos;
                 
             }
 		}

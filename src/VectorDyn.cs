@@ -45,7 +45,8 @@ public class VectorDyn
         float fAccelMagnitude = vAccel.magnitude;
         float fAmplitude;
 
-        fAngleToRotate = Mathf.Acos(vAccelNormalized.y);
+        // In degrees, and turning the acceleration onto -y, so the -1 scale below makes it +y.
+        fAngleToRotate = Mathf.Acos(vAccelNormalized.y) * Mathf.Rad2Deg - 180.0f;
         clVec3_VaxisRotate = new Vector3(-vAccelNormalized.z, 0.0f, vAccelNormalized.x);
         Vector3.Normalize(clVec3_VaxisRotate);
 
@@ -158,6 +159,7 @@ public class VectorDyn
         if (m_IntegrationState != E_INTEGRATION_STATES.SAMPLE_IN_BOUNDS)
         {
             m_IntegrationState = E_INTEGRATION_STATES.SAMPLE_OUT_OF_BOUNDS;
+            m_vCurrentMove = Vector3.zero;
         }
         else
         {

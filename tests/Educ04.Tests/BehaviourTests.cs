@@ -146,6 +146,19 @@ public class BehaviourTests : IDisposable
 		Assert.True(alpha.IsIn());
 		Assert.Equal(1f, image.color.a);
 		Assert.True(image.enabled);
+
+		// The relay on a root hands a message to each object below it once: a fade two levels down goes out.
+		GameObject relay = new GameObject("Relay");
+		relay.AddComponent<BroadcastMessage>();
+		GameObject fadeGo = Off("Fade", Off("Child", relay));
+		fadeGo.transform.parent.gameObject.SetActive(true);
+		CanvasGroup group = fadeGo.AddComponent<CanvasGroup>();
+		BhvInOutAlpha fade = Fade<BhvInOutAlpha>(fadeGo, false);
+		fade.GoingInDuration(0f);
+		relay.SendMessage("GoingOutDuration", 0.5f);
+		EngineLoop.Frame(0.5f);
+		Assert.True(fade.IsOut());
+		Assert.Equal(0f, group.alpha);
 	}
 
 	[Fact]
@@ -213,6 +226,23 @@ public class BehaviourTests : IDisposable
 	}
 
 	[Fact]
+	public void MoveToRandomPositionStopsOnItsTargetWithoutTurningUnderATurnedParent()
+	{
+		GameObject parent = new GameObject("Parent");
+		parent.transform.rotation = Quaternion.AngleAxis(90f, Vector3.up);
+		GameObject go = Off("Mover", parent);
+		BhvMoveToRandomPosition move = go.AddComponent<BhvMoveToRandomPosition>();
+		move.spawnPosition1 = move.spawnPosition2 = move.spawnDirection = new GameObject("Spawn");
+		move.spawnDistance = 2f;
+		Quaternion rotation = go.transform.rotation;
+		go.SetActive(true);
+
+		EngineLoop.Run(4f);
+		Near(new Vector3(0f, 0f, 2f), go.transform.position);
+		Assert.Equal(0f, Quaternion.Angle(rotation, go.transform.rotation), 2);
+	}
+
+	[Fact]
 	public void MoveOnCurveFollowsTheArcOfVectorDyn()
 	{
 		GameObject target = new GameObject("Target");
@@ -232,6 +262,17 @@ public class BehaviourTests : IDisposable
 		for (int i = 0; i < 12; i++) EngineLoop.Frame(0.05f);
 		Assert.True(curve.IsFinished());
 		Near(target.transform.position, go.transform.position);
+		// A second Move goes from there to the target's new place, turning to its rotation.
+		target.transform.position = new Vector3(8f, 0f, 0f);
+		target.transform.rotation = Quaternion.AngleAxis(90f, Vector3.up);
+		curve.updateRotation = true;
+		curve.Move();
+		EngineLoop.Frame(0.05f);
+		Assert.False(curve.IsFinished());
+		for (int i = 0; i < 21; i++) EngineLoop.Frame(0.05f);
+		Assert.True(curve.IsFinished());
+		Near(target.transform.position, go.transform.position);
+		Assert.Equal(0f, Quaternion.Angle(target.transform.rotation, go.transform.rotation), 2);
 
 		// Part E's values: a = (0,-10,0), d = (4,0,0), h = 5 take T = 2 with v = (2,10,0); fTime 1 doubles v.
 		VectorDyn dyn = new VectorDyn();
@@ -258,6 +299,18 @@ public class BehaviourTests : IDisposable
 		}
 		Near(new Vector3(4f, 3f, 0f), total);
 		Assert.Equal(4f, top, 2);
+		Near(Vector3.zero, dyn.GetCurrentMove()); // the step after the last one moves no more
+		// A tilted acceleration, a = (6,-8,0): the arc rises h = 1 against it and ends on the target.
+		dyn.BuildFromAccelDistAmplitudeTime(new Vector3(6f, -8f, 0f), new Vector3(4f, 0f, 0f), 1f, 0f);
+		total = Vector3.zero;
+		top = 0f;
+		for (dyn.Integrate(0.01f); !dyn.IsFinished(); dyn.Integrate(0.01f))
+		{
+			total += dyn.GetCurrentMove();
+			top = Mathf.Max(top, Vector3.Dot(total, new Vector3(-0.6f, 0.8f, 0f)));
+		}
+		Near(new Vector3(4f, 0f, 0f), total);
+		Assert.Equal(1f, top, 2);
 	}
 
 	[Fact]

@@ -10,7 +10,7 @@ using Xunit;
 
 /// <summary>
 /// The game screen as its scene holds it, built when the scene loads: number and result cards, the card and
-/// keypad widgets with their lerps, the answer place, timer, score, result screen, buttons, revision popup.
+/// keypad widgets with their lerps, the answer place, timer, score, progress bar, result screen, buttons, revision popup.
 /// The player's touches go through Input, clicks through the buttons.
 /// </summary>
 public abstract class GameScreenTest : GameTest
@@ -221,6 +221,11 @@ public abstract class GameScreenTest : GameTest
 			revision.arrayTransformButton = Enumerable.Range(0, 4).Select(i => Make("Place" + i, revision.transform, i, 0).transform).ToArray();
 		}
 		g.bhvGameResultat = resultat;
+		// The round's progress bar between its two markers, its effects left unset.
+		g.drawRatioBroom = Make("Broom", root).AddComponent<UIDrawElementImageRatio>();
+		g.drawRatioBroom.imageToFill = Make("Fill", g.drawRatioBroom.transform).AddComponent<Image>();
+		g.drawRatioBroom.transformPosBegin = Make("BroomBegin", root, -4).transform;
+		g.drawRatioBroom.transformPosEnd = Make("BroomEnd", root, 4).transform;
 		g.buttonRestart = MakeButton("Restart", root, g.ButtonRestart);
 		g.buttonMenu = MakeButton("Menu", root, g.ButtonMenu);
 		g.buttonMenu.gameObject.AddComponent<LoadPage>();
@@ -342,6 +347,7 @@ public class GameplayTests : GameScreenTest
 		Assert.Equal(24, Meta.GetMoneyFromTable(3));
 		Assert.Equal("24", game.bhvGameResultat.textMoneyTable.GetComponentInChildren<Text>().text);
 		Assert.Equal(("8", "10"), (note.textNbGoodResult.text, note.textNbOperations.text));
+		Assert.Equal(1f, game.drawRatioBroom.imageToFill.fillAmount);
 		Assert.True(game.buttonRestart.isActiveAndEnabled);
 		Assert.False(Meta.IsTableDefiUnlocked(3));
 	}

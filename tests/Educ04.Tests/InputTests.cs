@@ -2,11 +2,17 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Touches through ManagerInput to the object under the finger, and the Android back key.</summary>
+/// <summary>Touches through ManagerInput to the object under the finger, the accelerometer, and the Android back key.</summary>
 public class InputTests : GameTest
 {
 	// The scene manager leaves the fade into the menu, and its pause, in the first frame: ManagerInput takes touches once time runs.
 	public InputTests() { Frames(0.1f); }
+
+	public override void Dispose()
+	{
+		SystemInfo.supportsGyroscope = false;
+		base.Dispose();
+	}
 
 	static void Finger(Vector3 world, TouchPhase phase)
 	{
@@ -57,6 +63,31 @@ public class InputTests : GameTest
 		app.managerTime.UnPause();
 		Tap(next.transform.position);
 		Assert.Equal(1, clicks);
+	}
+
+	[Fact]
+	public void TiltingTheDeviceMovesTheAccelerometerMoverAndBlendsItsAnimationByTheSetMaxSpeed()
+	{
+		SystemInfo.supportsGyroscope = true;
+		Input.acceleration = new Vector3(1f, 0f, -1f); // tilted right and forward
+		GameObject go = new GameObject("Mover");
+		go.SetActive(false);
+		go.transform.position = new Vector3(0f, 0f, 10f);
+		BhvMoveAccelerometer mover = go.AddComponent<BhvMoveAccelerometer>();
+		mover.m_FirstPosition = new GameObject("Min");
+		mover.m_FirstPosition.transform.position = new Vector3(-10f, -10f, 0f);
+		mover.m_SecondPosition = new GameObject("Max");
+		mover.m_SecondPosition.transform.position = new Vector3(10f, 10f, 20f);
+		mover.m_b2DMovement = true;
+		mover.animator = go.AddComponent<Animator>();
+		mover.animBlendMaxSpeed = new Vector3(4f, -1f, 4f);
+		go.SetActive(true);
+
+		Frames(2f);
+		Assert.True(go.transform.position.x > 1f && go.transform.position.z > 11f);
+		// At full speed (linearSpeed 2, diagonal) each axis moves at 1.414, over the set maximum of 4.
+		Assert.Equal(0.354f, mover.animator.GetFloat("velocityX"), 3);
+		Assert.Equal(0.354f, mover.animator.GetFloat("velocityZ"), 3);
 	}
 
 	[Fact]
