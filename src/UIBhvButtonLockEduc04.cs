@@ -26,7 +26,7 @@ public class UIBhvButtonLockEduc04 : UIBhvButtonLock {
 	/// </summary>
 	protected override int _ComputeBeginState() {
 		int index = base._ComputeBeginState ();
-		if( index != 0 ) {
+		if( index != (int)E_STATES.LOCKED ) {
 			int idLock = _ComputeLastLockProgressionIndex();
 			if( idLock >= 0 ) {
 				return _ComputeStateFromButtonStatus(ManagerMetaGameEduc04.E_BUTTON_STATUS.LOCKED);
@@ -90,12 +90,12 @@ public class UIBhvButtonLockEduc04 : UIBhvButtonLock {
 	protected int _ComputeStateFromButtonStatus(ManagerMetaGameEduc04.E_BUTTON_STATUS buttonStatus) {
 		switch (buttonStatus) {
 		case ManagerMetaGameEduc04.E_BUTTON_STATUS.LOCKED :
-			return 0;
+			return (int)E_STATES.LOCKED;
 
 		case ManagerMetaGameEduc04.E_BUTTON_STATUS.JUST_UNLOCKED :
-			return 1;
+			return (int)E_STATES.BEFORE_JUST_UNLOCK;
 		}
-		return 3;
+		return (int)E_STATES.UNLOCKED;
 	}
 
 	/// <summary>

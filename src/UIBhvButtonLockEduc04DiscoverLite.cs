@@ -12,7 +12,7 @@ public class UIBhvButtonLockEduc04DiscoverLite : UIBhvButtonLockEduc04 {
 	/// </summary>
 	protected override int _ComputeBeginState() {
 		int index = base._ComputeBeginState ();
-		if (index != 0) {
+		if (index != (int)E_STATES.LOCKED) {
 			ManagerMetaGameEduc04.E_BUTTON_STATUS buttonStatus = AppControllerEduc04.appControllerEduc04.managerMetagameEduc04.GetButtonLockedStatus( ManagerMetaGameEduc04.E_BUTTON_TYPE.MENU_DISCOVER_CHIFFRE_4_LITE, -1, -1);
 			index = _ComputeStateFromButtonStatus (buttonStatus);
 		}

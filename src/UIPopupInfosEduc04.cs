@@ -24,7 +24,7 @@ public class UIPopupInfosEduc04 : UIPopupInfos {
 	/// Only reconsiders from state 0, when a popup may have become due after start.
 	/// </summary>
 	public void RestartIfJustUnlocked() {
-		if( GetState () == 0 ) {
+		if( GetState () == (int)E_STATES.IDLE ) {
 			int index = _ComputeBeginState();
 			if( index != GetState () ) {
 				SetState (index);
