@@ -85,7 +85,7 @@ public class MenusControllerEduc04 : MenusController
                 return menuReward;         
             // Scene 20 is the inversion page. It returns to the table of the pending operation if
             // there is one, and otherwise to the learn menu.
-            case 20:
+            case (int)ManagerSceneEduc04.E_SCENE_TYPE_EDUC04.Inversion:
                 // Check d'abord si pas d'opdesc 
                 SubMenuController menu1 =_ComputeMenuChooseStoryFromOperationDesc(AppControllerEduc04.appControllerEduc04.managerSceneEduc04.m_CurOperationDescToLearn);
                 if (menu1 != null)
