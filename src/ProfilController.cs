@@ -69,7 +69,7 @@ public class ProfilController : UnityEngine.MonoBehaviour
         {
             Transform tmpContainer = templateProfilButton.transform.parent;
 
-            GameObject tmpObjInstantiate = (GameObject)Instantiate(templateProfilButton.gameObject, templateProfilButton.transform.position, templateProfilButton.transform.rotation, tmpContainer);
+            GameObject tmpObjInstantiate = Instantiate(templateProfilButton.gameObject, templateProfilButton.transform.position, templateProfilButton.transform.rotation, tmpContainer);
             tmpObjInstantiate.SetActive(true);
             UIProfilButton uiProfilButton = tmpObjInstantiate.GetComponent<UIProfilButton>();
             // A null profile gives the green localized "new profile" label.

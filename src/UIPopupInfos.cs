@@ -17,9 +17,9 @@ public class UIPopupInfos : BhvFSM
 
     protected UIPopupInfos()
     {
-        DeclareState((int)E_STATES.IDLE, (FSMStateCall)StateIdle);
-        DeclareState((int)E_STATES.WAIT, (FSMStateCall)StateWait);
-        DeclareState((int)E_STATES.POPUP, (FSMStateCall)StatePopup);
+        DeclareState((int)E_STATES.IDLE, StateIdle);
+        DeclareState((int)E_STATES.WAIT, StateWait);
+        DeclareState((int)E_STATES.POPUP, StatePopup);
     }
 
     /// <summary>
