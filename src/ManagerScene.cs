@@ -54,15 +54,15 @@ public class ManagerScene : Manager
 	public ManagerScene()
 	{
 		this._Fsm = new FSM();
-		this._Fsm.DeclareState(0, new FSMStateCall(this.StateInScene));
-		this._Fsm.DeclareState(1, new FSMStateCall(this.StateLoadingTransitionOut));
-		this._Fsm.DeclareState(2, new FSMStateCall(this.StateUnloading));
-		this._Fsm.DeclareState(3, new FSMStateCall(this.StateLoading));
-		this._Fsm.DeclareState(4, new FSMStateCall(this.StateLoadingActivateScene));
-		this._Fsm.DeclareState(5, new FSMStateCall(this.StateLoadingTransitionIn));
+		this._Fsm.DeclareState((int)ManagerScene.E_STATES.IN_SCENE, new FSMStateCall(this.StateInScene));
+		this._Fsm.DeclareState((int)ManagerScene.E_STATES.LOADING_TRANSITION_OUT, new FSMStateCall(this.StateLoadingTransitionOut));
+		this._Fsm.DeclareState((int)ManagerScene.E_STATES.UNLOADING, new FSMStateCall(this.StateUnloading));
+		this._Fsm.DeclareState((int)ManagerScene.E_STATES.LOADING, new FSMStateCall(this.StateLoading));
+		this._Fsm.DeclareState((int)ManagerScene.E_STATES.LOADING_ACTIVATE_SCENE, new FSMStateCall(this.StateLoadingActivateScene));
+		this._Fsm.DeclareState((int)ManagerScene.E_STATES.LOADING_TRANSITION_IN, new FSMStateCall(this.StateLoadingTransitionIn));
 		// Starting at activation adopts the scene already open at launch. With no async operation,
 		// the state passes straight on to transition in.
-		this.beginState = 4;
+		this.beginState = (int)ManagerScene.E_STATES.LOADING_ACTIVATE_SCENE;
 		this.m_prevSceneType = 0;
 		this.m_curSceneType = 0;
 		this.m_nextSceneType = 0;
@@ -119,7 +119,7 @@ public class ManagerScene : Manager
 				this.m_autoActivateScene = value;
 				// StateLoading skips its DoPause while auto-activation is off but always calls
 				// UnPause on exit. This call adds the pause that was skipped.
-				if (value && this._Fsm.GetState() == 3)
+				if (value && this._Fsm.GetState() == (int)ManagerScene.E_STATES.LOADING)
 				{
 					AppController.appController.DoPause();
 				}
@@ -261,7 +261,7 @@ public class ManagerScene : Manager
 	public bool IsLoading()
 	{
 		// Every state from transition out to transition in blocks new requests.
-		return this._Fsm.GetState() > 0;
+		return this._Fsm.GetState() > (int)ManagerScene.E_STATES.IN_SCENE;
 	}
 
 	public void SetTransitionType(int transitionType)
@@ -293,11 +293,11 @@ public class ManagerScene : Manager
 			// default single mode replaces the open scenes.
 			if (this.m_silentLoading)
 			{
-				this._Fsm.SetRequestedState(3);
+				this._Fsm.SetRequestedState((int)ManagerScene.E_STATES.LOADING);
 			}
 			else
 			{
-				this._Fsm.SetRequestedState(1);
+				this._Fsm.SetRequestedState((int)ManagerScene.E_STATES.LOADING_TRANSITION_OUT);
 			}
 		}
 	}
@@ -336,7 +336,7 @@ public class ManagerScene : Manager
 		case E_FSM_EVENT.FSM_UPDATE:
 			if (this._curTransitionScene == null || this._curTransitionScene.CanLoad())
 			{
-				this._Fsm.SetRequestedState(2);
+				this._Fsm.SetRequestedState((int)ManagerScene.E_STATES.UNLOADING);
 			}
 			break;
 		case E_FSM_EVENT.FSM_EXIT:
@@ -359,7 +359,7 @@ public class ManagerScene : Manager
 		case E_FSM_EVENT.FSM_UPDATE:
 			if (this._AsyncOperation == null || this._AsyncOperation.isDone)
 			{
-				this._Fsm.SetRequestedState(3);
+				this._Fsm.SetRequestedState((int)ManagerScene.E_STATES.LOADING);
 			}
 			break;
 		case E_FSM_EVENT.FSM_EXIT:
@@ -394,7 +394,7 @@ public class ManagerScene : Manager
 			// Without auto-activation, loading waits here until AutoActivateScene is set true.
 			if (this._AsyncOperation.progress == 0.9f && this.m_autoActivateScene)
 			{
-				this._Fsm.SetRequestedState(4);
+				this._Fsm.SetRequestedState((int)ManagerScene.E_STATES.LOADING_ACTIVATE_SCENE);
 			}
 			break;
 		case E_FSM_EVENT.FSM_EXIT:
@@ -421,7 +421,7 @@ public class ManagerScene : Manager
 		case E_FSM_EVENT.FSM_UPDATE:
 			if (this._AsyncOperation == null || this._AsyncOperation.isDone)
 			{
-				this._Fsm.SetRequestedState(5);
+				this._Fsm.SetRequestedState((int)ManagerScene.E_STATES.LOADING_TRANSITION_IN);
 			}
 			break;
 		case E_FSM_EVENT.FSM_EXIT:
@@ -454,7 +454,7 @@ public class ManagerScene : Manager
 		case E_FSM_EVENT.FSM_UPDATE:
 			if (this._curTransitionScene == null || this._curTransitionScene.IsInScene())
 			{
-				this._Fsm.SetRequestedState(0);
+				this._Fsm.SetRequestedState((int)ManagerScene.E_STATES.IN_SCENE);
 			}
 			break;
 		case E_FSM_EVENT.FSM_EXIT:
