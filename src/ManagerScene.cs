@@ -63,13 +63,12 @@ public class ManagerScene : Manager
 		// Starting at activation adopts the scene already open at launch. With no async operation,
 		// the state passes straight on to transition in.
 		this.beginState = (int)ManagerScene.E_STATES.LOADING_ACTIVATE_SCENE;
-		this.m_prevSceneType = 0;
-		this.m_curSceneType = 0;
-		this.m_nextSceneType = 0;
-		int num = 0;
-		this.m_nextSceneId = num;
-		this.m_curSceneId = num;
-		this.m_prevSceneId = num;
+		this.m_prevSceneType = (int)ManagerScene.E_SCENE_TYPE.INVALID;
+		this.m_curSceneType = (int)ManagerScene.E_SCENE_TYPE.INVALID;
+		this.m_nextSceneType = (int)ManagerScene.E_SCENE_TYPE.INVALID;
+		this.m_nextSceneId = 0;
+		this.m_curSceneId = 0;
+		this.m_prevSceneId = 0;
 		// This overrides the field initializer, so the default transition index is 0.
 		this._TransitionType = 0;
 	}
@@ -172,11 +171,11 @@ public class ManagerScene : Manager
 
 	protected virtual bool _CanApplyNextSceneTypeAndIdFromSceneName()
 	{
-		int num = this.ComputeSceneTypeFromName(SceneManager.GetActiveScene().name);
+		int sceneType = this.ComputeSceneTypeFromName(SceneManager.GetActiveScene().name);
 		bool result;
-		if (num != -1)
+		if (sceneType != -1)
 		{
-			this.m_nextSceneType = num;
+			this.m_nextSceneType = sceneType;
 			this.m_nextSceneId = -1;
 			result = true;
 		}
@@ -200,12 +199,12 @@ public class ManagerScene : Manager
 	/// </summary>
 	protected virtual string ComputeSceneNameFromTypeAndId(int sceneType, int sceneId)
 	{
-		string text = this.ComputeSceneNameWithoutIdFromType(sceneType);
+		string sceneName = this.ComputeSceneNameWithoutIdFromType(sceneType);
 		if (sceneId >= 0)
 		{
-			text += sceneId.ToString();
+			sceneName += sceneId.ToString();
 		}
-		return text;
+		return sceneName;
 	}
 
 	public int ComputeSceneTypeFromName(string sceneName)
@@ -219,16 +218,16 @@ public class ManagerScene : Manager
 	/// </summary>
 	public virtual int ComputeSceneTypeFromName(string sceneName, string[] arraySceneTypeName)
 	{
-		int num = 0;
+		int longestNameLength = 0;
 		int result = -1;
 		for (int i = 0; i < arraySceneTypeName.Length; i++)
 		{
 			if (sceneName.Contains(arraySceneTypeName[i]))
 			{
-				if (arraySceneTypeName[i].Length > num)
+				if (arraySceneTypeName[i].Length > longestNameLength)
 				{
 					result = i;
-					num = arraySceneTypeName[i].Length;
+					longestNameLength = arraySceneTypeName[i].Length;
 				}
 			}
 		}
@@ -248,7 +247,7 @@ public class ManagerScene : Manager
 		this.m_curSceneId = this.m_nextSceneId;
 		// Next resets to type 0 (INVALID) with id -1.
 		this.m_nextSceneId = -1;
-		this.m_nextSceneType = 0;
+		this.m_nextSceneType = (int)ManagerScene.E_SCENE_TYPE.INVALID;
 	}
 
 	public bool IsSceneReadyToAtcivate()
