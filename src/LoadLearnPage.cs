@@ -35,7 +35,7 @@ public class LoadLearnPage : MonoBehaviour {
             // 20, the inversion page, until the inversion has been seen once.
             if (opDesc.valueChiffreLeft > opDesc.valueChiffreRight && !AppControllerEduc04.appControllerEduc04.managerMetagameEduc04.seeLearnInversion)
             {
-                AppController.appController.LaunchLoading(-1, 20, false, true);
+                AppController.appController.LaunchLoading(-1, (int)ManagerSceneEduc04.E_SCENE_TYPE_EDUC04.Inversion, false, true);
             }
             else
             {
