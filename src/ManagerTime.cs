@@ -5,7 +5,7 @@ public class ManagerTime : Manager
 	/// <summary>
 	/// Nesting counter: time runs again only when every DoPause has been matched by an UnPause.
 	/// </summary>
-	private int isPaused;
+	private int pauseCount;
 
 	private ManagerTime.PauseEventHandler OnChangePause;
 
@@ -43,8 +43,8 @@ public class ManagerTime : Manager
 
 	public void DoPause()
 	{
-		this.isPaused++;
-		if (this.isPaused > 0)
+		this.pauseCount++;
+		if (this.pauseCount > 0)
 		{
 			Time.timeScale = 0f;
 			if (this.OnChangePause != null)
@@ -57,9 +57,9 @@ public class ManagerTime : Manager
 
 	public void UnPause()
 	{
-		this.isPaused--;
+		this.pauseCount--;
 		// A count below zero also restores time, and the next DoPause then leaves time running.
-		if (this.isPaused <= 0)
+		if (this.pauseCount <= 0)
 		{
 			Time.timeScale = 1f;
 			if (this.OnChangePause != null)
@@ -71,7 +71,7 @@ public class ManagerTime : Manager
 
 	public bool IsPaused()
 	{
-		return this.isPaused > 0;
+		return this.pauseCount > 0;
 	}
 
 	public delegate void PauseEventHandler(bool bPause);
