@@ -86,7 +86,7 @@ public class BhvMailSend : BhvFSM
         _smtpServer.Port = smtpInfos.port;
         // Logs in with the receiver address as the account name, which is why From is set to that
         // address too.
-        _smtpServer.Credentials = new NetworkCredential(adressReceiver, smtpInfos.password) as ICredentialsByHost;
+        _smtpServer.Credentials = new NetworkCredential(adressReceiver, smtpInfos.password);
         _smtpServer.EnableSsl = smtpInfos.ssl;
         _smtpServer.UseDefaultCredentials = false;
         // Sets a process-wide callback that accepts only certificates with no policy errors, which
