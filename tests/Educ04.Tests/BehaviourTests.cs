@@ -274,7 +274,7 @@ public class BehaviourTests : IDisposable
 		Near(target.transform.position, go.transform.position);
 		Assert.Equal(0f, Quaternion.Angle(target.transform.rotation, go.transform.rotation), 2);
 
-		// Part E's values: a = (0,-10,0), d = (4,0,0), h = 5 take T = 2 with v = (2,10,0); fTime 1 doubles v.
+		// a = (0,-10,0), d = (4,0,0), h = 5 take T = 2 with v = (2,10,0); fTime 1 doubles v.
 		VectorDyn dyn = new VectorDyn();
 		dyn.BuildFromAccelDistAmplitudeTime(new Vector3(0f, -10f, 0f), new Vector3(4f, 0f, 0f), 5f, 0f);
 		Assert.Equal(2f, dyn.m_fFinalTotalTime, 4);

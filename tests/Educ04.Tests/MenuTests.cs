@@ -10,7 +10,7 @@ using Xunit;
 using static ManagerMetaGameEduc04;
 
 /// <summary>
-/// The menu scene (notes part B): its screens are built as MenuMain holds them (MenuScene), and the
+/// The menu scene: its screens are built as MenuMain holds them (MenuScene), and the
 /// tests call what their buttons call.
 /// </summary>
 public class MenuTests : GameTest

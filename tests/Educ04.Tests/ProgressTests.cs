@@ -191,7 +191,7 @@ public class ProgressTests : GameTest
 		Assert.Equal(20, app.managerScene.m_curSceneType);
 		Assert.Equal(ManagerScene.SCENE_TAG_MENU, app.managerScene.m_prevSceneType);
 
-		// The end of the inversion cutscene (InversionController.cs:58-59).
+		// The end of the inversion cutscene.
 		OperationDesc pending = app.managerSceneEduc04.m_CurOperationDescToLearn;
 		Assert.True(pending);
 		app.managerSceneEduc04.LaunchLoadingFromCurOperationLearn();

@@ -8,7 +8,7 @@ using Xunit;
 using Meta = ManagerMetaGameEduc04;
 
 /// <summary>
-/// The full-version purchase (notes part A): the store screen is built as MenuIAP holds it (StoreScreen),
+/// The full-version purchase: the store screen is built as MenuIAP holds it (StoreScreen),
 /// its Buy button goes through the parental gate to InAppButton, InAppController and ManagerIAP, and
 /// the billing stand-in answers unpaid unless the test itself makes it answer paid.
 /// </summary>

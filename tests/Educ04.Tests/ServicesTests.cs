@@ -12,7 +12,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The services around the game (notes part A): push notifications, the feedback mail (sent to an SMTP
+/// The services around the game: push notifications, the feedback mail (sent to an SMTP
 /// server this test starts on 127.0.0.1), and the store and web links.
 /// </summary>
 public class ServicesTests : GameTest
