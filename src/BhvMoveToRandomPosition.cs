@@ -67,14 +67,14 @@ public class BhvMoveToRandomPosition : BhvMove
 
 		// GetPreviousState of -1 means the first run. On that run the current position is kept as
 		// the start unless startAtRandomPosition is set.
-		if(GetPreviousState()!=-1 || startAtRandomPosition)
+		if(GetPreviousState()!=FSM.stateInvalid || startAtRandomPosition)
 		{
 			spawnPosition = initialPosition;
 		}
 
 		// A random first start lands somewhere along the path, so several instances do not appear
 		// lined up.
-		if(startAtRandomPosition && GetPreviousState()==-1)
+		if(startAtRandomPosition && GetPreviousState()==FSM.stateInvalid)
 		{
 			spawnPosition += spawnDirection.transform.forward * Random.Range(0.0f, spawnDistance);
 		}
