@@ -130,7 +130,7 @@ public class BhvInOut : BhvFSM {
         durationToDelayIn = value;
         // GetComponentsInChildren also returns this component, so it is set twice; the result is
         // the same.
-        BhvInOut[] bhvInOuts = GetComponentsInChildren<BhvInOut>() as BhvInOut[];
+        BhvInOut[] bhvInOuts = GetComponentsInChildren<BhvInOut>();
         if(bhvInOuts != null) {
             for (int i=0; i<bhvInOuts.Length; i++) {
                 bhvInOuts[i].durationToDelayIn = value;

@@ -94,7 +94,7 @@ public class BhvLerpToTarget : BhvFSM
         DefaultTransform _defaultTransform = DefaultTransform();
 
         Vector3 myPos = Vector3.zero;
-        if ((bool)_defaultTransform)
+        if (_defaultTransform)
         {
             if (localPosition)
                 myPos = _defaultTransform.localPosition;
@@ -109,7 +109,7 @@ public class BhvLerpToTarget : BhvFSM
     {
         DefaultTransform _defaultTransform = DefaultTransform();
 
-        if ((bool)_defaultTransform)
+        if (_defaultTransform)
             return _defaultTransform.localRotation;
 
         return Quaternion.identity;
@@ -119,7 +119,7 @@ public class BhvLerpToTarget : BhvFSM
     {
         DefaultTransform _defaultTransform = DefaultTransform();
 
-        if ((bool)_defaultTransform)
+        if (_defaultTransform)
             return _defaultTransform.localScale;
 
         return Vector3.one;
