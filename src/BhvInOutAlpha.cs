@@ -102,19 +102,19 @@ public class BhvInOutAlpha : BhvInOutValue {
             } else if (GetComponent<SkeletonAnimator>() == null && GetComponent<SkeletonAnimation>() == null && GetComponent<MeshFilter>() != null) {
                 // MeshFilter.mesh returns a per-object instance, so edited vertex colours do not
                 // reach other objects sharing the mesh.
-                Mesh sharedMesh = GetComponent<MeshFilter>().mesh;
+                Mesh mesh = GetComponent<MeshFilter>().mesh;
                 inDefaultColors = new List<Color32>();
                 // Without vertex colours the mesh gets opaque white so alpha has something to
                 // scale.
-                if (sharedMesh.colors32.Length == 0) {
-                    sharedMesh.colors32 = new Color32[sharedMesh.vertices.Length];
-                    for(int i=0; i<sharedMesh.colors32.Length; i++) {
+                if (mesh.colors32.Length == 0) {
+                    mesh.colors32 = new Color32[mesh.vertices.Length];
+                    for(int i=0; i<mesh.colors32.Length; i++) {
                         inDefaultColors.Add(new Color32(255, 255, 255, 255));
                     }
-                    sharedMesh.SetColors(inDefaultColors);
+                    mesh.SetColors(inDefaultColors);
                 }else {
-                    for (int i = 0; i < sharedMesh.colors32.Length; i++) {
-                        inDefaultColors.Add(sharedMesh.colors32[i]);
+                    for (int i = 0; i < mesh.colors32.Length; i++) {
+                        inDefaultColors.Add(mesh.colors32[i]);
                     }
                 }
             }
@@ -189,15 +189,15 @@ public class BhvInOutAlpha : BhvInOutValue {
             spriteRenderer.color = color;
         } else if (GetComponent<MeshFilter>() != null && GetComponent<MeshFilter>().mesh != null && GetComponent<MeshFilter>().mesh.colors32 != null) {
             List<Color32> colors = new List<Color32>();
-            Mesh sharedMesh = GetComponent<MeshFilter>().mesh;
-            for(int i=0; i<sharedMesh.colors32.Length; i++) {
+            Mesh mesh = GetComponent<MeshFilter>().mesh;
+            for(int i=0; i<mesh.colors32.Length; i++) {
                 // Scales the alpha stored in Awake, not the current one, so repeated fades do not
                 // compound. Example: default 200 at value 0.5 gives 100.
                 byte alpha = (byte)(inDefaultColors[i].a * _currentValue);
-                Color32 colorTemp = new Color32(sharedMesh.colors32[i].r, sharedMesh.colors32[i].g, sharedMesh.colors32[i].b, alpha);
+                Color32 colorTemp = new Color32(mesh.colors32[i].r, mesh.colors32[i].g, mesh.colors32[i].b, alpha);
                 colors.Add(colorTemp);
             }
-            sharedMesh.SetColors(colors);
+            mesh.SetColors(colors);
         }
     }
 
