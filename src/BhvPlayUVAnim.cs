@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class BhvPlayUVAnim : MonoBehaviour
 {
-    private Image cptRenderer;
+    private Image cptImage;
     private Sprite[] arraySprites;
 
     //-------------------------------------------------------------------------------
@@ -15,10 +15,10 @@ public class BhvPlayUVAnim : MonoBehaviour
 
     private void Start()
     {
-        cptRenderer = GetComponent<Image>();
+        cptImage = GetComponent<Image>();
 
         // split sprite sheet
-        Sprite sprite = cptRenderer.sprite;
+        Sprite sprite = cptImage.sprite;
 
         int textureWidth = sprite.texture.width;
         int textureHeight = sprite.texture.height;
@@ -56,7 +56,7 @@ public class BhvPlayUVAnim : MonoBehaviour
     public void SetSpriteAnimation(float ratio)
     {
         // split sprite sheet
-        Sprite sprite = cptRenderer.sprite;
+        Sprite sprite = cptImage.sprite;
 
         int textureWidth = sprite.texture.width;
         int textureHeight = sprite.texture.height;
@@ -80,6 +80,6 @@ public class BhvPlayUVAnim : MonoBehaviour
 
         // The frame count is recomputed from the current sprite, which is now one of the frames,
         // so the sheet size is taken from the texture rather than the array.
-        cptRenderer.sprite = arraySprites[numSprite];
+        cptImage.sprite = arraySprites[numSprite];
     }
 }
