@@ -15,10 +15,10 @@ public class BroadcastMessage : MonoBehaviour
 		Transform[] componentsInChildren = base.gameObject.GetComponentsInChildren<Transform>();
 		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
-			Transform transform = componentsInChildren[i];
-			if (transform != base.transform)
+			Transform child = componentsInChildren[i];
+			if (child != base.transform)
 			{
-				transform.gameObject.SendMessage(functionName, parameter, SendMessageOptions.DontRequireReceiver);
+				child.gameObject.SendMessage(functionName, parameter, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}
