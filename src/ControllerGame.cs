@@ -141,20 +141,16 @@ public class ControllerGame : BhvFSM
 	public int									m_NbBadAnswersToLaunchPopupRevision = 3;
 
 
-	/// <summary>
-	/// States are declared by their raw integer, so each number here must match its E_STATES value,
-	/// because SetState is also called with both raw numbers and casts.
-	/// </summary>
 	protected ControllerGame()
 	{
-		DeclareState(0, new FSMStateCall(StateIntro));
-		DeclareState(1, new FSMStateCall(StateOperationQuestion));
-		DeclareState(2, new FSMStateCall(StateNextOperation));
-		DeclareState(3, new FSMStateCall(StateClear));
-		DeclareState(4, new FSMStateCall(StateResultatTitle));
-		DeclareState(5, new FSMStateCall(StateResultat));
-		DeclareState(6, new FSMStateCall(StatePopupRevision));
-		DeclareState(7, new FSMStateCall(StateFinished));
+		DeclareState((int)E_STATES.INTRO, new FSMStateCall(StateIntro));
+		DeclareState((int)E_STATES.OPERATION_QUESTION, new FSMStateCall(StateOperationQuestion));
+		DeclareState((int)E_STATES.NEXT_OPERATION, new FSMStateCall(StateNextOperation));
+		DeclareState((int)E_STATES.CLEAR, new FSMStateCall(StateClear));
+		DeclareState((int)E_STATES.RESULTAT_TITLE, new FSMStateCall(StateResultatTitle));
+		DeclareState((int)E_STATES.RESULTAT, new FSMStateCall(StateResultat));
+		DeclareState((int)E_STATES.POPUP_REVISION, new FSMStateCall(StatePopupRevision));
+		DeclareState((int)E_STATES.FINISHED, new FSMStateCall(StateFinished));
 		
 		// The machine starts in INTRO, which resets the score, counters and lists before the first
 		// question.
@@ -430,7 +426,7 @@ public class ControllerGame : BhvFSM
 	public void ButtonRestart()
 	{
 		// State 0 is INTRO, which resets everything for a new round.
-		SetState(0);
+		SetState((int)E_STATES.INTRO);
 	}
 
 	public void ButtonMenu()
@@ -446,7 +442,7 @@ public class ControllerGame : BhvFSM
 		// Must Show PopUp Revision, once: after it is closed, or with nothing to show, the menu loads
 		else if( _MustShowPopupRevision() && popupRevision && _listAllErrorOperationDescInfos.Count > 0 && GetPreviousState() != (int)E_STATES.POPUP_REVISION )
 		{
-			SetState(6);
+			SetState((int)E_STATES.POPUP_REVISION);
 		}
 		else
 		{
