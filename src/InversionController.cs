@@ -52,7 +52,7 @@ public class InversionController : BhvFSM {
 
     public void LoadOperationLearn()
     {
-        AppController.appController.managerScene.SetTransitionType(0);
+        AppController.appController.managerScene.SetTransitionType((int)ManagerScene.E_TRANSITION_TYPE.FADE_TO_BLACK_ANIM);
 
         // If no operation is pending, goes back to the menu scene.
         if (AppControllerEduc04.appControllerEduc04.managerSceneEduc04.m_CurOperationDescToLearn)
