@@ -95,7 +95,7 @@ public class BhvPopupPlayRevision : MonoBehaviour {
         // Matches on both operands; returns null when no button has that pair.
         if (operationDescInfos != null)
         {
-            return (LoadLearnPage) Array.Find(this.arrayButtonLearnPage, x => x.operationLeftChiffre == operationDescInfos.valueChiffreLeft && x.operationRightChiffre == operationDescInfos.valueChiffreRight);
+            return Array.Find(this.arrayButtonLearnPage, x => x.operationLeftChiffre == operationDescInfos.valueChiffreLeft && x.operationRightChiffre == operationDescInfos.valueChiffreRight);
         }
 
         return null;
