@@ -13,8 +13,8 @@ public class CinemaDirectorLocalizedAudioTrack : MonoBehaviour
 
 	private void Awake()
 	{
-		CinemaAudio[] componentsInChildren = base.GetComponentsInChildren<CinemaAudio>();
-		foreach (CinemaAudio cinemaAudio in componentsInChildren)
+		CinemaAudio[] cinemaAudios = base.GetComponentsInChildren<CinemaAudio>();
+		foreach (CinemaAudio cinemaAudio in cinemaAudios)
 		{
 			// Gives each CinemaAudio a LocalizedAudioClip unless it already has one.
 			if (cinemaAudio.gameObject.GetComponent<LocalizedAudioClip>() == null)
@@ -25,10 +25,10 @@ public class CinemaDirectorLocalizedAudioTrack : MonoBehaviour
 		// Mixer routing is skipped when no app controller or audio manager exists.
 		if (AppController.appController && AppController.appController.managerAudio)
 		{
-			AudioSource[] componentsInChildren2 = base.GetComponentsInChildren<AudioSource>();
-			for (int j = 0; j < componentsInChildren2.Length; j++)
+			AudioSource[] audioSources = base.GetComponentsInChildren<AudioSource>();
+			for (int j = 0; j < audioSources.Length; j++)
 			{
-				AudioSource audioSource = componentsInChildren2[j];
+				AudioSource audioSource = audioSources[j];
 				// Only sources without a mixer group are sent to the voice mixer.
 				if (audioSource.outputAudioMixerGroup == null)
 				{
