@@ -411,7 +411,7 @@ public class ManagerMetaGameEduc04 : ManagerMetaGame
 			// bought that reward.
 			case E_BUTTON_TYPE.MAIN_MENU_REWARDS:
 			case E_BUTTON_TYPE.MENU_REWARD_INFOS:
-				bool All = false;
+				bool rewardAvailable = false;
 				for(int i = 1; i <= 10; ++i)
 				{
 					ManagerMetaGameEduc04.RewardDesc rewardDesc = GetRewardDesc(i, 0);
@@ -419,12 +419,12 @@ public class ManagerMetaGameEduc04 : ManagerMetaGame
 					{
 						if(GetMoneyFromTable(i) >= rewardDesc.price || IsRewardAlreadyBuy(i, 0))
 						{
-							All = true;
+							rewardAvailable = true;
 						}
 					}
 				}
 
-				if(!All)
+				if(!rewardAvailable)
 				{
 					return E_BUTTON_STATUS.LOCKED;
 				}
