@@ -140,25 +140,25 @@ public class ControllerGameDefi : ControllerGame {
 
 		List<int> listTableSelected = AppControllerEduc04.appControllerEduc04.managerSceneEduc04.ListTableSelection;
 
-		List<List<OperationDesc> > listOperationAvailablePerLinePerLevel = new List<List<OperationDesc>>();
+		List<List<OperationDesc> > listOperationAvailablePerTable = new List<List<OperationDesc>>();
 
 		for(int tableSelectedIndex = 0; tableSelectedIndex < listTableSelected.Count; tableSelectedIndex++){
 			List<OperationDesc> listOperationDesc = AppControllerEduc04.appControllerEduc04.managerOperationEduc04.ComputeListPossibleOperationDesc(listTableSelected[tableSelectedIndex]);
 			// Each table's pool is shuffled so that taking the first allowed entry still picks at
 			// random.
 			Service.Random_ShuffleList(listOperationDesc);
-			listOperationAvailablePerLinePerLevel.Add(listOperationDesc);
+			listOperationAvailablePerTable.Add(listOperationDesc);
 		}
 
 		// A shuffled order of table indices is drawn each round so that no table is always served
 		// first.
-		List<int> listTableSelectedIndexInversed = new List<int>();
+		List<int> listTableSelectedIndexShuffled = new List<int>();
 		for(int tableSelectedIndex = 0; tableSelectedIndex < listTableSelected.Count; tableSelectedIndex++){
-			listTableSelectedIndexInversed.Add(tableSelectedIndex);
+			listTableSelectedIndexShuffled.Add(tableSelectedIndex);
 		}
 
 		List<int> listCurNumberOfOperationRemainingPerIndex = new List<int>();
-		for(int linePerLevelCount = 0; linePerLevelCount < listTableSelected.Count; linePerLevelCount++){
+		for(int tableSelectedIndex = 0; tableSelectedIndex < listTableSelected.Count; tableSelectedIndex++){
 			listCurNumberOfOperationRemainingPerIndex.Add(nbQuestionsPerTable);
 		}
 		
@@ -167,26 +167,26 @@ public class ControllerGameDefi : ControllerGame {
 		int loopCount = 0;
 		// Stops when every quota is met, every pool is empty, or after quota×tables passes, so
 		// tables whose candidates are all blocked cannot loop forever.
-		while(_ComputeSumOfIntInList(listCurNumberOfOperationRemainingPerIndex) > 0 && _ComputeSumOfCountInList(listOperationAvailablePerLinePerLevel) > 0 && loopCount < nbQuestionsPerTable*listTableSelected.Count){
+		while(_ComputeSumOfIntInList(listCurNumberOfOperationRemainingPerIndex) > 0 && _ComputeSumOfCountInList(listOperationAvailablePerTable) > 0 && loopCount < nbQuestionsPerTable*listTableSelected.Count){
 			if((indexCount%listTableSelected.Count) == 0){
-				Service.Random_ShuffleList(listTableSelectedIndexInversed);
+				Service.Random_ShuffleList(listTableSelectedIndexShuffled);
 				indexCount = 0;
 			}
-			int curTableIndex = listTableSelectedIndexInversed[indexCount];
+			int curTableIndex = listTableSelectedIndexShuffled[indexCount];
 			if(listCurNumberOfOperationRemainingPerIndex[curTableIndex] > 0){
-				for(int startIndex = 0; startIndex < listOperationAvailablePerLinePerLevel[curTableIndex].Count; startIndex++){
-					OperationDesc operationDescToAdd = listOperationAvailablePerLinePerLevel[curTableIndex][startIndex];
+				for(int startIndex = 0; startIndex < listOperationAvailablePerTable[curTableIndex].Count; startIndex++){
+					OperationDesc operationDescToAdd = listOperationAvailablePerTable[curTableIndex][startIndex];
 					int indexOppositeTable = listTableSelected.FindIndex(x => x == operationDescToAdd.valueChiffreRight); 
-					if(CanRemoveElementFromTable(indexOppositeTable, curTableIndex, listCurNumberOfOperationRemainingPerIndex, listOperationAvailablePerLinePerLevel)){
+					if(CanRemoveElementFromTable(indexOppositeTable, curTableIndex, listCurNumberOfOperationRemainingPerIndex, listOperationAvailablePerTable)){
 						_listCurrentOperationDescInfos.Add(operationDescToAdd.infos);
-						listOperationAvailablePerLinePerLevel[curTableIndex].Remove(operationDescToAdd);
+						listOperationAvailablePerTable[curTableIndex].Remove(operationDescToAdd);
 						listCurNumberOfOperationRemainingPerIndex[curTableIndex]--;
 						// Removing the commuted twin from the other table stops the same fact from
 						// being asked twice.
 						if(indexOppositeTable >= 0 && indexOppositeTable != curTableIndex){
-							int indexOppositeOperation = listOperationAvailablePerLinePerLevel[indexOppositeTable].FindIndex(x => x.valueChiffreRight == operationDescToAdd.valueChiffreLeft); 
+							int indexOppositeOperation = listOperationAvailablePerTable[indexOppositeTable].FindIndex(x => x.valueChiffreRight == operationDescToAdd.valueChiffreLeft); 
 							if(indexOppositeOperation >= 0){
-								listOperationAvailablePerLinePerLevel[indexOppositeTable].RemoveAt(indexOppositeOperation);
+								listOperationAvailablePerTable[indexOppositeTable].RemoveAt(indexOppositeOperation);
 							}else{
 								Debug.LogWarning("indexOppositeOperation=-1 table : " + curTableIndex);
 							}
@@ -206,8 +206,8 @@ public class ControllerGameDefi : ControllerGame {
 		int baseQuestionCount = nbBaseQuestion + notFilledQuestion;
 		if(baseQuestionCount > 0){
 			List<OperationDesc> listOperationDescBase = new List<OperationDesc>();	
-			for(int tableIndex = 0; tableIndex < listOperationAvailablePerLinePerLevel.Count; tableIndex++){
-				listOperationDescBase.AddRange(listOperationAvailablePerLinePerLevel[tableIndex]);
+			for(int tableIndex = 0; tableIndex < listOperationAvailablePerTable.Count; tableIndex++){
+				listOperationDescBase.AddRange(listOperationAvailablePerTable[tableIndex]);
 			}
 			Service.Random_ShuffleList(listOperationDescBase);
 			for(int i = 0; i < baseQuestionCount; i++){
