@@ -302,7 +302,7 @@ public class BhvDragAndDrop : BhvFSM, IMessageInputHandler
                 return false;
             }
 
-            Bounds collider2DBounds = new Bounds();
+            Bounds destinationBounds = new Bounds();
             Bounds colliderBounds = new Bounds();
 
             Collider collider = GetComponent<Collider>();
@@ -319,18 +319,18 @@ public class BhvDragAndDrop : BhvFSM, IMessageInputHandler
             Collider2D collider2D = destination.GetComponent<Collider2D>();
             if (collider2D)
             {
-                collider2DBounds = collider2D.bounds;
+                destinationBounds = collider2D.bounds;
             }
             else
             {
                 Collider destinationCollider = destination.GetComponent<Collider>();
                 if (destinationCollider)
                 {
-                    collider2DBounds = destinationCollider.bounds;
+                    destinationBounds = destinationCollider.bounds;
                 }
             }
 
-            if (colliderBounds.Intersects(collider2DBounds))
+            if (colliderBounds.Intersects(destinationBounds))
             {
                 return true;
             }
@@ -392,10 +392,10 @@ public class BhvDragAndDrop : BhvFSM, IMessageInputHandler
                         fxDrag.Play();
                     }
 
-                    Vector3 vSourceWorldPosition = Camera.main.WorldToScreenPoint(sourcePosition);
+                    Vector3 vSourceScreenPosition = Camera.main.WorldToScreenPoint(sourcePosition);
                     // Keeps the gap between the object's pivot and its own screen-point round
                     // trip, so the object does not jump when grabbed.
-                    sourceOffset = sourcePosition - Camera.main.ScreenToWorldPoint(new Vector3(vSourceWorldPosition.x, vSourceWorldPosition.y, vSourceWorldPosition.z));
+                    sourceOffset = sourcePosition - Camera.main.ScreenToWorldPoint(new Vector3(vSourceScreenPosition.x, vSourceScreenPosition.y, vSourceScreenPosition.z));
                     
                 }
                 break;
