@@ -29,24 +29,24 @@ public class BhvOperationQuestion : BhvFSM
 	private bool		_bNoScore;
 
 	/// <summary>
-	/// States are registered in the constructor so they exist before base.Awake runs. Every byte
+	/// States are registered in the constructor so they exist before base.Awake runs. Every
 	/// cast of E_STATES used in SetState must have a matching DeclareState here.
 	/// </summary>
 	protected BhvOperationQuestion()
 	{
-		DeclareState((byte)E_STATES.LAUNCH, new FSMStateCall(StateLaunch));
-		DeclareState((byte)E_STATES.INTRO, new FSMStateCall(StateIntro));
-		DeclareState((byte)E_STATES.CHECK_ANSWER_FILLED, new FSMStateCall(StateCheckAnswerFilled));
-		DeclareState((byte)E_STATES.CHECK_VALIDATION_ANSWER, new FSMStateCall(StateCheckValidationAnswer));
-		DeclareState((byte)E_STATES.CHRONO_FINISHED, new FSMStateCall(StateChronoFinished));
-		DeclareState((byte)E_STATES.SCORE, new FSMStateCall(StateScore));
-		DeclareState((byte)E_STATES.ANSWER_CHECK, new FSMStateCall(StateAnswerCheck));
-		DeclareState((byte)E_STATES.GOOD_ANSWER, new FSMStateCall(StateGoodAnswer));
-		DeclareState((byte)E_STATES.WRONG_ANSWER, new FSMStateCall(StateWrongAnswer));
-		DeclareState((byte)E_STATES.WRONG_ANSWER_GOOD_CHECK, new FSMStateCall(StateWrongAnswerGoodCheck));
-		DeclareState((byte)E_STATES.WRONG_ANSWER_GOOD_PLACEMENT, new FSMStateCall(StateWrongAnswerGoodPlacement));
-		DeclareState((byte)E_STATES.CLEAR_SCREEN, new FSMStateCall(StateClearScreen));
-		DeclareState((byte)E_STATES.FINISH, new FSMStateCall(StateFinish));
+		DeclareState((int)E_STATES.LAUNCH, new FSMStateCall(StateLaunch));
+		DeclareState((int)E_STATES.INTRO, new FSMStateCall(StateIntro));
+		DeclareState((int)E_STATES.CHECK_ANSWER_FILLED, new FSMStateCall(StateCheckAnswerFilled));
+		DeclareState((int)E_STATES.CHECK_VALIDATION_ANSWER, new FSMStateCall(StateCheckValidationAnswer));
+		DeclareState((int)E_STATES.CHRONO_FINISHED, new FSMStateCall(StateChronoFinished));
+		DeclareState((int)E_STATES.SCORE, new FSMStateCall(StateScore));
+		DeclareState((int)E_STATES.ANSWER_CHECK, new FSMStateCall(StateAnswerCheck));
+		DeclareState((int)E_STATES.GOOD_ANSWER, new FSMStateCall(StateGoodAnswer));
+		DeclareState((int)E_STATES.WRONG_ANSWER, new FSMStateCall(StateWrongAnswer));
+		DeclareState((int)E_STATES.WRONG_ANSWER_GOOD_CHECK, new FSMStateCall(StateWrongAnswerGoodCheck));
+		DeclareState((int)E_STATES.WRONG_ANSWER_GOOD_PLACEMENT, new FSMStateCall(StateWrongAnswerGoodPlacement));
+		DeclareState((int)E_STATES.CLEAR_SCREEN, new FSMStateCall(StateClearScreen));
+		DeclareState((int)E_STATES.FINISH, new FSMStateCall(StateFinish));
 	}
 
 	protected override void Awake()
@@ -146,7 +146,7 @@ public class BhvOperationQuestion : BhvFSM
 		_bhvGameTimer = bhvGameTimer;
 		_bNoScore = bNoScore;
 
-		SetState((byte)E_STATES.LAUNCH);
+		SetState((int)E_STATES.LAUNCH);
 	}
 			   
 	/// <summary>
@@ -155,17 +155,17 @@ public class BhvOperationQuestion : BhvFSM
 	/// </summary>
 	public void ValidateAnswer()
 	{
-		SetState((byte)E_STATES.SCORE);
+		SetState((int)E_STATES.SCORE);
 	}
 
 	public void ClearScreen()
 	{
-		SetState((byte)E_STATES.CLEAR_SCREEN);
+		SetState((int)E_STATES.CLEAR_SCREEN);
 	}
 
 	public bool IsFinished()
 	{
-		if (GetState() == (byte)E_STATES.FINISH)
+		if (GetState() == (int)E_STATES.FINISH)
 			return true;
 		return false;
 	}
@@ -321,7 +321,7 @@ public class BhvOperationQuestion : BhvFSM
 			
 		case E_FSM_EVENT.FSM_UPDATE:
 		{
-			SetState((byte)E_STATES.INTRO);
+			SetState((int)E_STATES.INTRO);
 		}
 			break;
 			
@@ -347,7 +347,7 @@ public class BhvOperationQuestion : BhvFSM
 			{
 				if (_bhvGameTimer)
 					_bhvGameTimer.Launch();
-				SetState((byte)E_STATES.CHECK_ANSWER_FILLED);
+				SetState((int)E_STATES.CHECK_ANSWER_FILLED);
 			}
 		}
 			break;
@@ -372,10 +372,10 @@ public class BhvOperationQuestion : BhvFSM
 		{
 			if (_bhvGameTimer && _bhvGameTimer.IsFinished())
 			{
-				SetState((byte)E_STATES.CHRONO_FINISHED);
+				SetState((int)E_STATES.CHRONO_FINISHED);
 			}
 			else if (_CheckAnswerFilled())
-				SetState((byte)E_STATES.CHECK_VALIDATION_ANSWER);
+				SetState((int)E_STATES.CHECK_VALIDATION_ANSWER);
 		}
 			break;
 			
@@ -404,10 +404,10 @@ public class BhvOperationQuestion : BhvFSM
 		{
 			if (_bhvGameTimer && _bhvGameTimer.IsFinished())
 			{
-				SetState((byte)E_STATES.CHRONO_FINISHED);
+				SetState((int)E_STATES.CHRONO_FINISHED);
 			}
 			else if (_CheckAnswerFilled() == false)
-				SetState((byte)E_STATES.CHECK_ANSWER_FILLED);
+				SetState((int)E_STATES.CHECK_ANSWER_FILLED);
 		}
 			break;
 			
@@ -435,7 +435,7 @@ public class BhvOperationQuestion : BhvFSM
 		{
 			if (GetTimeElapsedInCurState() > 0.5f)
 			{
-				SetState((byte)E_STATES.SCORE);
+				SetState((int)E_STATES.SCORE);
 			}
 		}
 			break;
@@ -466,7 +466,7 @@ public class BhvOperationQuestion : BhvFSM
 		{
 			if (GetTimeElapsedInCurState() > 0.2f)
 			{
-				SetState((byte)E_STATES.ANSWER_CHECK);
+				SetState((int)E_STATES.ANSWER_CHECK);
 			}
 		}
 			break;
@@ -501,11 +501,11 @@ public class BhvOperationQuestion : BhvFSM
 			{
 				if (_curScore > 0)
 				{
-					SetState((byte)E_STATES.GOOD_ANSWER);
+					SetState((int)E_STATES.GOOD_ANSWER);
 				}
 				else
 				{
-					SetState((byte)E_STATES.WRONG_ANSWER);
+					SetState((int)E_STATES.WRONG_ANSWER);
 				}
 			}
 		}
@@ -542,7 +542,7 @@ public class BhvOperationQuestion : BhvFSM
 			{
 				if (GetTimeElapsedInCurState() > 0.5f)
 				{
-					SetState((byte)E_STATES.CLEAR_SCREEN);
+					SetState((int)E_STATES.CLEAR_SCREEN);
 				}
 			}
 		}
@@ -577,9 +577,9 @@ public class BhvOperationQuestion : BhvFSM
 			if (bhvScoreWrongAnswer == null || bhvScoreWrongAnswer.isFinished())
 			{
 				if (goodCheckAfterWrongAnswer)
-					SetState((byte)E_STATES.WRONG_ANSWER_GOOD_CHECK);
+					SetState((int)E_STATES.WRONG_ANSWER_GOOD_CHECK);
 				else
-					SetState((byte)E_STATES.CLEAR_SCREEN);
+					SetState((int)E_STATES.CLEAR_SCREEN);
 			}
 		}
 			break;
@@ -609,7 +609,7 @@ public class BhvOperationQuestion : BhvFSM
 		{
 			if (IsWrongAnswerGoodCheckFinished())
 			{
-				SetState((byte)E_STATES.WRONG_ANSWER_GOOD_PLACEMENT);
+				SetState((int)E_STATES.WRONG_ANSWER_GOOD_PLACEMENT);
 			}
 		}
 			break;
@@ -655,7 +655,7 @@ public class BhvOperationQuestion : BhvFSM
 			// Without a Next button the state moves straight on. With one, leaving depends on an
 			// outside call such as ClearScreen.
 			if (buttonNext == null)
-				SetState((byte)E_STATES.CLEAR_SCREEN);
+				SetState((int)E_STATES.CLEAR_SCREEN);
 		}
 			break;
 			
@@ -696,7 +696,7 @@ public class BhvOperationQuestion : BhvFSM
 		case E_FSM_EVENT.FSM_UPDATE:
 		{
 			if (_ClearScreenFinished())
-				SetState((byte)E_STATES.FINISH);
+				SetState((int)E_STATES.FINISH);
 		}
 			break;
 			
