@@ -58,7 +58,7 @@ static class Stage
 			&& !AppController.appController.managerTime.IsPaused());
 	}
 
-	/// <summary>As the profile edition's validation does (UIProfilEdition.cs:251-296): saves need a profile.</summary>
+	/// <summary>As the profile edition's validation does (UIProfilEdition.ButtonValid): saves need a profile.</summary>
 	public static void NewProfile(AppControllerEduc04 app)
 	{
 		var profil = (ManagerProfilEduc04.ProfilInfosEduc04)app.managerProfil.CreateProfil();

@@ -16,7 +16,7 @@ public class ProgressTests : GameTest
 	ManagerOperationEduc04 Operations { get { return app.managerOperationEduc04; } }
 	ManagerMetaGameEduc04 MetaGame { get { return app.managerMetagameEduc04; } }
 
-	/// <summary>As the profile edition's validation does (UIProfilEdition.cs:251-296).</summary>
+	/// <summary>As the profile edition's validation does (UIProfilEdition.ButtonValid).</summary>
 	int NewProfile(string name, Niveau niveau)
 	{
 		var profil = (ManagerProfilEduc04.ProfilInfosEduc04)app.managerProfil.CreateProfil();
